@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum GrabStatus
+{
+    None,
+    Ready,
+    Grab,
+    Release,
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum KinokoAnimationMode
+{
+    KinokoAnimationIdle,
+    KinokoAnimationDrag,
+    KinokoAnimationRotate,
+    KinokoAnimationBalance,
+    KinokoAnimationWink,
+}

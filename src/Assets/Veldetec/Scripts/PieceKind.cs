@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum PieceKind
+{
+	Normal,
+	Small,
+	Large,
+	Black,
+	Takenoko,
+	Tall,
+	Heavy
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum ShipKind
+{
+	Normal,
+	Small,
+	Light,
+	VerySmall
+}

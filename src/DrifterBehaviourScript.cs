@@ -1,0 +1,22 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DrifterBehaviourScript : MonoBehaviour {
+	Vector3 direction;
+	float maxSpeed = 0.02f;
+	public override void Start () {
+		Random.InitState (System.Environment.TickCount);
+		direction = new Vector3 (Random.Range(-maxSpeed, maxSpeed), 0, Random.Range(-maxSpeed, maxSpeed));
+	}
+	public override void FixedUpdate () {
+		float x = transform.position.x + direction.x;
+		Vector3 temp = transform.position;
+		temp.x = x;
+		transform.position = temp;
+		float z = transform.position.z + direction.z;
+		temp = transform.position;
+		temp.z = z;
+		transform.position = temp;
+	}
+    public override void Main(){}
+}
