@@ -4,11 +4,11 @@ using UnityEngine;
 public class DrifterBehaviourScript : MonoBehaviour {
 	Vector3 direction;
 	float maxSpeed = 0.02f;
-	public override void Start () {
+	public virtual void Start () {
 		Random.InitState (System.Environment.TickCount);
 		direction = new Vector3 (Random.Range(-maxSpeed, maxSpeed), 0, Random.Range(-maxSpeed, maxSpeed));
 	}
-	public override void FixedUpdate () {
+	public virtual void FixedUpdate () {
 		float x = transform.position.x + direction.x;
 		Vector3 temp = transform.position;
 		temp.x = x;
@@ -18,5 +18,5 @@ public class DrifterBehaviourScript : MonoBehaviour {
 		temp.z = z;
 		transform.position = temp;
 	}
-    public override void Main(){}
+    public virtual void Main(){}
 }

@@ -3,10 +3,10 @@ using UnityEngine;
 [System.Serializable]
 public class DrifterWorld : MonoBehaviour {
 	public GameObject prefabDrifter;
-	public override void Start () {
+	public virtual void Start () {
 		CreateDrifter ();
 	}
-	public override void CreateDrifter () {
+	public virtual void CreateDrifter () {
 		Random.InitState (System.Environment.TickCount);
 		Collider clCol = GetComponent<Collider>();
 		var b = clCol.bounds;
@@ -14,11 +14,11 @@ public class DrifterWorld : MonoBehaviour {
 			Random.Range(b.min.x, b.max.x), -1, Random.Range(b.min.z, b.max.z)),
 			Quaternion.identity);
 	}
-	public override void OnTriggerExit (Collider other) {
+	public virtual void OnTriggerExit (Collider other) {
 		if (other.tag == "Drifter") {
 			Destroy (other.gameObject);
 			CreateDrifter ();
 		}
 	}
-    public override void Main(){}
+    public virtual void Main(){}
 }

@@ -6,7 +6,7 @@ public class Fallout : MonoBehaviour {
 	public Camera cam2;
 	public AudioClip fallOutSound;
 	public GameObject prefabSplash;
-	public override void OnTriggerEnter (Collider other){
+	public virtual void OnTriggerEnter (Collider other){
 		if(other.tag == "Player"){
 			if (!MainScript.gameOver)
 				MainScript.DoGameOver ();
@@ -18,5 +18,5 @@ public class Fallout : MonoBehaviour {
 			Destroy (other.gameObject);
 		}
 	}
-    public override void Main(){}
+    public virtual void Main(){}
 }

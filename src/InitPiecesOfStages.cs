@@ -275,5 +275,5 @@ public class InitPiecesOfStages : MonoBehaviour {
 				PieceKind.Normal, PieceKind.Tall, PieceKind.Black)
 		});
 	}
-    public override void Main(){}
+    public virtual void Main(){}
 }

@@ -51,5 +51,5 @@ public class InitSettingsOfStages : MonoBehaviour {
 			ShipKind.Light, ShipKind.Light, ShipKind.Normal, ShipKind.Light, ShipKind.Normal
 		});
 	}
-    public override void Main(){}
+    public virtual void Main(){}
 }

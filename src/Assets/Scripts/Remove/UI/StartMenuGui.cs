@@ -26,6 +26,7 @@ public class StartMenuGui : MonoBehaviour {
 	private TextAsset InfoText;
 
 	private const string ACCESS_KEY = "YOUR_ACCESS_KEY";
+	[System.NonSerialized]	public static string API_URL = "https://balance.melmerel.jp/api/v1/";
 	
 	[System.NonSerialized]	public static bool isLoading = false;
 	[System.NonSerialized]	public static bool bJapanese = false;
@@ -990,7 +991,7 @@ public class StartMenuGui : MonoBehaviour {
 		postHeader.Add("Content-Length", strJson.Length.ToString());
 		
 		P("--------");
-		string strUrl = "https://balance.melmerel.jp/api/v1/";
+		string strUrl = API_URL;
 
 		if (method.IndexOf("set_silenced") >= 0) {
 			strUrl += "set_silenced";
@@ -1115,7 +1116,7 @@ public class StartMenuGui : MonoBehaviour {
 		postHeader.Add("Content-Length", strJson.Length.ToString());
 		
 		P("--------");
-		string strUrl = "https://balance.melmerel.jp/api/v1/read_message";
+		string strUrl = API_URL + "read_message";
 		
 		WWW www = new WWW(strUrl, encoding.GetBytes(strJson), postHeader);
 		yield return www;
