@@ -34,9 +34,10 @@ public static class Scenes
         // One ship a ShipKind (Normal, Small, Light, VerySmall); each deck's top is at y = -0.5 where MainScript puts it.
         main.prefabShips = new[] { Ship("Ship Normal", 5, -1), Ship("Ship Small", 3.5f, -0.5f), Ship("Ship Light", 4, -1), Ship("Ship VerySmall", 2.5f, -0.3f) };
         main.gSkin = new GUISkin();
-        main.cam1 = Camera("Camera1", 23, new Vector3(0, 2, -30), Quaternion.identity);
+        // The cameras look at the ship's front from +z (the point text is turned 180 degrees to face them).
+        main.cam1 = Camera("Camera1", 23, new Vector3(0, 2, 30), Quaternion.AngleAxis(180, Vector3.up));
         main.cam1.tag = "MainCamera";
-        var cam2Position = new Vector3(6, 5, -22);
+        var cam2Position = new Vector3(-6, 5, 22);
         main.cam2 = Camera("Camera2", 30, cam2Position, Quaternion.LookRotation(Vector3.zero - cam2Position));
         main.cursorCollider = Player.Prefab("Cursor");
         Box(main.cursorCollider, Vector3.zero, new Vector3(3, 3, 3), true);
@@ -73,7 +74,7 @@ public static class Scenes
         fallout.prefabSplash = Player.Prefab("Splash");
 
         var drift = new GameObject("DriftWorld");
-        Box(drift, new Vector3(0, -1, 8), new Vector3(20, 1.5f, 8), true);
+        Box(drift, new Vector3(0, -1, -8), new Vector3(20, 1.5f, 8), true);
         var drifter = Player.Prefab("Drifter");
         drifter.tag = "Drifter";
         Box(drifter, Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f), true);

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's immediate-mode GUI (UnityEngine.GUI, GUILayout, GUISkin, GUIStyle, Event).
 // Every control is recorded in the frame's draw list; a button is pressed when the player's click names it
-// (its text, else its texture's name, else its style's name). While a modal window was shown in the last
+// (its text without the spaces around it, else its texture's name, else its style's name). While a modal window was shown in the last
 // frame, only controls inside a window take the click.
 using System.Collections.Generic;
 
@@ -60,14 +60,14 @@ namespace UnityEngine
         internal static void Draw(string kind, string text, Texture image, GUIStyle style)
         {
             string what = !string.IsNullOrEmpty(text) ? "\"" + text.Replace("\n", "\\n") + "\"" : image ? image.name : "";
-            drawn.Add(new string(' ', 2 * depth) + kind + " " + what + (style != null ? " (" + style.name + ")" : ""));
+            drawn.Add(new string(' ', 2 * depth) + kind + (what != "" ? " " + what : "") + (style != null ? " (" + style.name + ")" : ""));
         }
 
         internal static bool Press(string text, Texture image, GUIStyle style)
         {
             Draw("Button", text, image, style);
             string name = !string.IsNullOrEmpty(text) ? text : image ? image.name : style?.name;
-            if (click == null || click != name || (modalLastFrame && depth == 0)) return false;
+            if (click == null || click != name?.Trim() || (modalLastFrame && depth == 0)) return false;
             click = null;
             return true;
         }

@@ -166,6 +166,6 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName) { Player.pendingScene = sceneName; }
+        public static void LoadScene(string sceneName) { Player.LoadLater(sceneName); }
     }
 }

@@ -25,12 +25,14 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invoke> invokes = new List<Invoke>();
-        internal static string pendingScene;
+        static string pendingScene;
+        static int pendingFrame;
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<(Object obj, double at)> destroys = new List<(Object, double)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static List<MonoBehaviour> awakeQueue;
         static int frame;
+        static string drawnScene;
         static double clock, fixedClock;
 
         public static TextWriter Output = Console.Out;
@@ -78,14 +80,14 @@ namespace UnityEngine
             Frame();
         }
 
-        // A frame to settle what the last command changed (a closed window), then the frame with the click.
+        // The frame with the click, then one frame to show what it did.
         public static void Click(string text)
         {
-            Frame();
             GUI.click = text;
             Frame();
             if (GUI.click != null) Print("click: no button \"" + text + "\" on the screen");
             GUI.click = null;
+            Frame();
         }
 
         public static void Key(KeyCode key)
@@ -115,7 +117,7 @@ namespace UnityEngine
         public static string ScreenText()
         {
             var s = new StringBuilder();
-            s.AppendLine(FormattableString.Invariant($"scene: {Scene}  time: {Time.time:F2}  screen: {Screen.width}x{Screen.height}"));
+            s.AppendLine(FormattableString.Invariant($"scene: {drawnScene}  time: {Time.time:F2}  screen: {Screen.width}x{Screen.height}"));
             foreach (var line in GUI.drawn) s.AppendLine("  " + line);
             Camera cam = null;
             foreach (var go in objects)
@@ -197,6 +199,7 @@ namespace UnityEngine
             Coroutines(false);
             GUI.BeginFrame();
             Each("OnGUI");
+            drawnScene = Scene;
             Coroutines(true);
             foreach (var d in destroys.ToArray())
                 if (clock + 1e-6 >= d.at)
@@ -207,7 +210,7 @@ namespace UnityEngine
             Input.keyDown = Input.keyUp = KeyCode.None;
             Input.mouseDown = Input.mouseUp = false;
             Event.current = new Event();
-            if (pendingScene != null) Load(pendingScene);
+            if (pendingScene != null && pendingFrame < frame) Load(pendingScene);
         }
 
         static void Load(string name)
@@ -231,6 +234,13 @@ namespace UnityEngine
             var queued = awakeQueue;
             awakeQueue = null;
             foreach (var b in queued) Call(b, "Awake", null);
+        }
+
+        // As in Unity, the scene loads in the next frame: this frame's screen still shows the old one.
+        internal static void LoadLater(string name)
+        {
+            pendingScene = name;
+            pendingFrame = frame;
         }
 
         internal static void Awaken(Component c)
