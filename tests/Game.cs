@@ -73,11 +73,17 @@ static class Game
 
     public static GameObject[] Pieces { get { return GameObject.FindGameObjectsWithTag("Player"); } }
 
+    // The waiting piece's point on the screen, as the screen shows it.
+    public static float[] PiecePoint()
+    {
+        var line = Screen.Split('\n').Last(l => l.StartsWith("  Player "));
+        return line.Substring(line.IndexOf(" screen ") + 8).Split(' ').Select(float.Parse).ToArray();
+    }
+
     // Drags the waiting piece from its point on the screen by (dx, dy) pixels and lets it go.
     public static GameObject Drop(float dx = 0, float dy = 0)
     {
-        var line = Screen.Split('\n').Last(l => l.StartsWith("  Player "));
-        var xy = line.Substring(line.IndexOf(" screen ") + 8).Split(' ').Select(float.Parse).ToArray();
+        var xy = PiecePoint();
         var piece = Pieces.Last();
         Player.Mouse("down", xy[0], xy[1]);
         Player.Mouse("move", xy[0] + dx, xy[1] + dy);

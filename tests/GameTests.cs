@@ -281,8 +281,7 @@ public class GameTests
         var morph = piece.GetComponent<MetaMorph>();
         Assert.Equal(KinokoAnimationMode.KinokoAnimationRotate, status.animationMode);
         Assert.NotEqual(Quaternion.identity, piece.transform.rotation);
-        var line = Game.Screen.Split('\n').Last(l => l.StartsWith("  Player "));
-        var xy = line.Substring(line.IndexOf(" screen ") + 8).Split(' ').Select(float.Parse).ToArray();
+        var xy = Game.PiecePoint();
         Player.Mouse("down", xy[0], xy[1]);
         Assert.True(animation.IsPlaying("drag"));
         Player.Wait(0.4f);

@@ -60,12 +60,7 @@ namespace UnityEngine
         // Starts a new run on the scene, with the player prefs of Application.persistentDataPath.
         public static void Start(string scene)
         {
-            objects.Clear();
-            coroutines.Clear();
-            invokes.Clear();
-            destroys.Clear();
             Events.Clear();
-            Physics.Reset();
             HasQuit = false;
             frame = 0;
             clock = fixedClock = 0;
