@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's immediate-mode GUI (UnityEngine.GUI, GUILayout, GUISkin, GUIStyle, Event).
 // Every control is recorded in the frame's draw list; a button is pressed when the player's click names it
 // (its text without the spaces around it, else its texture's name, else its style's name). While a modal window was shown in the last
-// frame, only controls inside a window take the click.
+// frame, only controls inside a window take the click. As in Unity, a control outside OnGUI throws.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -46,7 +47,7 @@ namespace UnityEngine
 
         internal static readonly List<string> drawn = new List<string>();
         internal static string click;
-        internal static bool modalShown, modalLastFrame;
+        internal static bool modalShown, modalLastFrame, inOnGUI;
         static int depth;
 
         internal static void BeginFrame()
@@ -57,8 +58,14 @@ namespace UnityEngine
             depth = 0;
         }
 
+        internal static void CheckOnGUI()
+        {
+            if (!inOnGUI) throw new ArgumentException("You can only call GUI functions from inside OnGUI.");
+        }
+
         internal static void Draw(string kind, string text, Texture image, GUIStyle style)
         {
+            CheckOnGUI();
             string what = !string.IsNullOrEmpty(text) ? "\"" + text.Replace("\n", "\\n") + "\"" : image ? image.name : "";
             drawn.Add(new string(' ', 2 * depth) + kind + (what != "" ? " " + what : "") + (style != null ? " (" + style.name + ")" : ""));
         }
@@ -110,7 +117,7 @@ namespace UnityEngine
 
         public static void Space(float pixels) { }
         public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition) { return scrollPosition; }
-        public static void EndScrollView() { }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition) { GUI.CheckOnGUI(); return scrollPosition; }
+        public static void EndScrollView() { GUI.CheckOnGUI(); }
     }
 }

@@ -193,7 +193,9 @@ namespace UnityEngine
                 }
             Coroutines(false);
             GUI.BeginFrame();
+            GUI.inOnGUI = true;
             Each("OnGUI");
+            GUI.inOnGUI = false;
             drawnScene = Scene;
             Coroutines(true);
             foreach (var d in destroys.ToArray())
