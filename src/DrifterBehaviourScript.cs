@@ -5,7 +5,6 @@ public class DrifterBehaviourScript : MonoBehaviour {
 	Vector3 direction;
 	float maxSpeed = 0.02f;
 	public virtual void Start () {
-		Random.InitState (System.Environment.TickCount);
 		direction = new Vector3 (Random.Range(-maxSpeed, maxSpeed), 0, Random.Range(-maxSpeed, maxSpeed));
 	}
 	public virtual void FixedUpdate () {

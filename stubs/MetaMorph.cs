@@ -77,6 +77,11 @@ public class MetaMorph : MonoBehaviour
         return new Array(new List<string>(animations.Keys).ToArray());
     }
 
+    public void mm_SetShape_Set(string Morph_Name, float Morph_Level)
+    {
+        morphs[Morph_Name] = new Morph { level = Morph_Level, from = Morph_Level, to = Morph_Level };
+    }
+
     public void mm_SetShape_Reset()
     {
         morphs.Clear();

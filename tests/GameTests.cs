@@ -321,17 +321,35 @@ public class GameTests
     [Fact]
     public void DriftersDriftAndOneThatLeavesIsReplaced()
     {
-        Game.Play("1 Player", "Standard Mode");
+        Game.Menu();
+        Player.Click("1 Player");
+        Player.Click("Standard Mode");
+        Player.Wait(1 / 60f);
         var world = GameObject.Find("DriftWorld").GetComponent<Collider>().bounds;
         var drifter = GameObject.FindGameObjectsWithTag("Drifter").Single();
         var start = drifter.transform.position;
         Assert.True(world.Contains(start));
         Player.Wait(1);
         Assert.NotEqual(start, drifter.transform.position);
-        drifter.transform.position = new Vector3(50, -1, -8);
-        Player.Wait(0.05f);
-        Assert.False(drifter);
-        Assert.True(world.Contains(GameObject.FindGameObjectsWithTag("Drifter").Single().transform.position));
+
+        // Each that leaves is replaced on the world, and where the new one heads doesn't follow from where it was
+        // put: not each one heads for the nearest edge. The world seeds the random numbers with the clock's
+        // milliseconds, so each drifter comes in another one.
+        int outward = 0;
+        for (int i = 0; i < 20; i++)
+        {
+            System.Threading.Thread.Sleep(2);
+            drifter.transform.position = new Vector3(50, -1, -8);
+            for (int frame = 0; frame < 3 && drifter; frame++) Player.Wait(1 / 60f);
+            Assert.False(drifter);
+            drifter = GameObject.FindGameObjectsWithTag("Drifter").Single();
+            start = drifter.transform.position;
+            Assert.True(world.Contains(start));
+            Player.Wait(0.1f);
+            var moved = drifter.transform.position - start;
+            if (moved.x * (start.x - world.center.x) > 0 && moved.z * (start.z - world.center.z) > 0) outward++;
+        }
+        Assert.True(outward < 14, outward + " of 20 head for the nearest edge");
     }
 
     [Fact]

@@ -87,6 +87,9 @@ public class MenuTests
         Player.Click("クレジット表示");
         Assert.Contains("for Android\\n\\n(C)2011-2017 MELMEREL CORPORATION.", Game.Screen);
         Assert.Contains("--\\nid : 0\" (infoLabel)", Game.Screen);
+        Player.Key(KeyCode.DownArrow);
+        Assert.True(StartMenuGui.scrollPosition.y > 0);
+        Assert.DoesNotContain(Player.Events, e => e.StartsWith("error:"));
         Player.Click("Close");
         Player.Click("gear");
         Player.Click("閉じる");

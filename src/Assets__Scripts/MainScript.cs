@@ -1620,6 +1620,8 @@ public class MainScript : MonoBehaviour
 							GUI.Button(rect, RuntimeServices.op_Addition(string.Empty, (object) (index3 + 1)), GUI.skin.GetStyle("stageButtonDisabled"));
 						}
 					}
+					else
+						stageSelectMatrix[num8] = false;
 				}
 				++num8;
 			}

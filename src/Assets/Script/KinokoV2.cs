@@ -154,7 +154,7 @@ public class KinokoV2 : MonoBehaviour
     public virtual void mm_SetShape_Set(string Morph_Name, float Morph_Level)
     {
         GameObject obj = test_MetaMorph_Link(MetaMorphScriptObject);
-		(obj.GetComponent(typeof(MetaMorph)) as MetaMorph).mm_Animate_Play(Morph_Name, Morph_Level, Animation_Style_End);
+		(obj.GetComponent(typeof(MetaMorph)) as MetaMorph).mm_SetShape_Set(Morph_Name, Morph_Level);
     }
     
     // モーフをすべてリセット

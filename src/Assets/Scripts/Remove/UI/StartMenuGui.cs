@@ -417,13 +417,9 @@ public class StartMenuGui : MonoBehaviour {
 			switch (nDirectionKeyEvent) {
 			case 8:
 				scrollPosition.y -= Time.deltaTime * scrollUnitBySecond;
-				scrollPosition = GUILayout.BeginScrollView(scrollPosition);
-				GUILayout.EndScrollView();
 				break;
 			case 2:
 				scrollPosition.y += Time.deltaTime * scrollUnitBySecond;
-				scrollPosition = GUILayout.BeginScrollView(scrollPosition);
-				GUILayout.EndScrollView();
 				break;
 			}
 		}
