@@ -47,7 +47,7 @@ public static class Program
                 case "--debug-window": debugWindow = true; break;
                 default: throw new ArgumentException("unknown option: " + args[i]);
             }
-            if (value == null && args[i] != "--debug-window") throw new ArgumentException("missing value: " + args[i]);
+            if (value == null && i == args.Length) throw new ArgumentException("missing value: " + args[i - 1]);
         }
         Application.platform = platform;
         Application.systemLanguage = language;

@@ -37,7 +37,7 @@ public class PushTests
             Assert.Equal(0, StartMenuGui.gcm_deviceID);
             Press("register", "deviceID : 2");
             Press("mail", "Label \"===register_device===");
-            Assert.StartsWith("open url: mailto:?subject=logs&body====register_device===", Player.Events[^1]);
+            Assert.StartsWith("open url: mailto:?subject=logs&body=%3D%3D%3Dregister_device%3D%3D%3D%0A%7B%22accessKey", Player.Events[^1]);
 
             Game.StartIn(Game.Data, "--api", api);
             Player.Wait(0.1f);

@@ -281,6 +281,10 @@ public class StartMenuGui : MonoBehaviour {
 				}
 			} else if (focusedControl.Substring(0, 2) == "GM") {
 				if (numIndex == 5) {
+					if (bShowAd && (nItemIndex == 1 || nItemIndex == 2)) {
+						AdBannerObserver.Suspend();
+						bSuspendedAd = true;
+					}
 					if (nItemIndex == 1) {
 						PlayModeSelect(0); 
 					} else if (nItemIndex == 2) {
@@ -356,6 +360,10 @@ public class StartMenuGui : MonoBehaviour {
 						if (nItemIndex == 1) {
 							bShowGameSelectWindow = true;
 						} else if (nItemIndex != 7 && nItemIndex != 8) {
+							if (bShowAd) {
+								AdBannerObserver.Suspend();
+								bSuspendedAd = true;
+							}
 							PlayersSelect(nItemIndex);
 						}
 					}
@@ -917,7 +925,7 @@ public class StartMenuGui : MonoBehaviour {
 			StartCoroutine(UnregisterDevice());
 		}
 		if(GUILayout.Button("mail", GUI.skin.GetStyle(focusedStyle), GUILayout.MinHeight(60.0f))) {
-			Application.OpenURL("mailto:?subject=logs&body=" + m_log);
+			Application.OpenURL("mailto:?subject=logs&body=" + Uri.EscapeDataString(m_log));
 		}
 	}
 	
