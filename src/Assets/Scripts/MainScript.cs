@@ -24,60 +24,60 @@ public class MainScript : MonoBehaviour
 		maxPage = 0;
 		stageSelectMatrix = (bool[]) new Array(new object[12]
 		{
-			(object) false,
-			(object) false,
-			(object) false,
-			(object) false,
-			(object) false,
-			(object) false,
-			(object) false,
-			(object) false,
-			(object) false,
-			(object) false,
-			(object) false,
-			(object) false
+			false,
+			false,
+			false,
+			false,
+			false,
+			false,
+			false,
+			false,
+			false,
+			false,
+			false,
+			false
 		}).ToBuiltin(typeof(bool));
 		strStage = (string[]) new Array(new object[3]
 		{
-			(object) "Stage",
-			(object) "\u30b9\u30c6\u30fc\u30b8",
-			(object) "Stage"
+			"Stage",
+			"\u30b9\u30c6\u30fc\u30b8",
+			"Stage"
 		}).ToBuiltin(typeof(string));
 		strClear = (string[]) new Array(new object[3]
 		{
-			(object) "Cleared!!",
-			(object) "\u30af\u30ea\u30a2!!",
-			(object) "Cleared!!"
+			"Cleared!!",
+			"\u30af\u30ea\u30a2!!",
+			"Cleared!!"
 		}).ToBuiltin(typeof(string));
 		strAllCount = (string[]) new Array(new object[3]
 		{
-			(object) "Mushrooms",
-			(object) "\u7dcf\u6570",
-			(object) "Mushrooms"
+			"Mushrooms",
+			"\u7dcf\u6570",
+			"Mushrooms"
 		}).ToBuiltin(typeof(string));
 		strTargetScore = (string[]) new Array(new object[3]
 		{
-			(object) "Target Score",
-			(object) "\u76ee\u6a19\u30b9\u30b3\u30a2",
-			(object) "Target Score"
+			"Target Score",
+			"\u76ee\u6a19\u30b9\u30b3\u30a2",
+			"Target Score"
 		}).ToBuiltin(typeof(string));
 		strBestScore = (string[]) new Array(new object[3]
 		{
-			(object) "Best Score",
-			(object) "\u30d9\u30b9\u30c8\u30b9\u30b3\u30a2",
-			(object) "Best Score"
+			"Best Score",
+			"\u30d9\u30b9\u30c8\u30b9\u30b3\u30a2",
+			"Best Score"
 		}).ToBuiltin(typeof(string));
 		strTargetTime = (string[]) new Array(new object[3]
 		{
-			(object) "Target Time",
-			(object) "\u76ee\u6a19\u30bf\u30a4\u30e0",
-			(object) "Target Time"
+			"Target Time",
+			"\u76ee\u6a19\u30bf\u30a4\u30e0",
+			"Target Time"
 		}).ToBuiltin(typeof(string));
 		strBestTime = (string[]) new Array(new object[3]
 		{
-			(object) "Best Time",
-			(object) "\u30d9\u30b9\u30c8\u30bf\u30a4\u30e0",
-			(object) "Best Time"
+			"Best Time",
+			"\u30d9\u30b9\u30c8\u30bf\u30a4\u30e0",
+			"Best Time"
 		}).ToBuiltin(typeof(string));
 		bJapanese = StartMenuGui.bJapanese;
 		bKorean = StartMenuGui.bKorean;
@@ -99,40 +99,40 @@ public class MainScript : MonoBehaviour
 			textureTurnText = textureTurnTextEn;
 			textureSafe = textureSafeEn;
 		}
-		if (PlayerPrefs.HasKey((string) TOTAL_PLAY_COUNT))
+		if (PlayerPrefs.HasKey(TOTAL_PLAY_COUNT))
 		{
-			totalPlayCount = PlayerPrefs.GetInt((string) TOTAL_PLAY_COUNT);
+			totalPlayCount = PlayerPrefs.GetInt(TOTAL_PLAY_COUNT);
 		}
 		else
 		{
 			totalPlayCount = 0;
-			PlayerPrefs.SetInt((string) TOTAL_PLAY_COUNT, totalPlayCount);
+			PlayerPrefs.SetInt(TOTAL_PLAY_COUNT, totalPlayCount);
 		}
 		hedMaterialOffsets = (Vector2[]) new Array(new object[8]
 		{
-			(object) new Vector2((float) 0, (float) 0),
-			(object) new Vector2(0.5f, (float) 0),
-			(object) new Vector2(0.75f, (float) 0),
-			(object) new Vector2(0.25f, (float) 0),
-			(object) new Vector2((float) 0, 0.75f),
-			(object) new Vector2(0.5f, 0.75f),
-			(object) new Vector2(0.25f, 0.75f),
-			(object) new Vector2(0.75f, 0.75f)
+			new Vector2((float) 0, (float) 0),
+			new Vector2(0.5f, (float) 0),
+			new Vector2(0.75f, (float) 0),
+			new Vector2(0.25f, (float) 0),
+			new Vector2((float) 0, 0.75f),
+			new Vector2(0.5f, 0.75f),
+			new Vector2(0.25f, 0.75f),
+			new Vector2(0.75f, 0.75f)
 		}).ToBuiltin(typeof(Vector2));
 		shipOffsets = (Vector3[]) new Array(new object[4]
 		{
-			(object) new Vector3((float) 0, (float) 0, (float) 0),
-			(object) new Vector3((float) 0, -0.5f, (float) 0),
-			(object) new Vector3((float) 0, (float) 0, (float) 0),
-			(object) new Vector3((float) 0, -0.7f, (float) 0)
+			new Vector3((float) 0, (float) 0, (float) 0),
+			new Vector3((float) 0, -0.5f, (float) 0),
+			new Vector3((float) 0, (float) 0, (float) 0),
+			new Vector3((float) 0, -0.7f, (float) 0)
 		}).ToBuiltin(typeof(Vector3));
 		piecesOfStages = (Array[]) InitPiecesOfStages.Init().ToBuiltin(typeof(Array));
-		maxStage = ((System.Array)piecesOfStages).Length;
+		maxStage = piecesOfStages.Length;
 		maxPage = (maxStage - 1) / 10;
 		targetTimeOfStages = (float[]) InitSettingsOfStages.InitTimeOfStages().ToBuiltin(typeof(float));
 		targetScoreOfStages = (int[]) InitSettingsOfStages.InitScoreOfStages().ToBuiltin(typeof(int));
 		shipOfStages = (ShipKind[]) InitSettingsOfStages.InitShipOfStages().ToBuiltin(typeof(ShipKind));
-		if (((System.Array)piecesOfStages).Length != ((System.Array)targetTimeOfStages).Length || ((System.Array)piecesOfStages).Length != ((System.Array)targetScoreOfStages).Length || ((System.Array)piecesOfStages).Length != ((System.Array)shipOfStages).Length)
+		if (piecesOfStages.Length != targetTimeOfStages.Length || piecesOfStages.Length != targetScoreOfStages.Length || piecesOfStages.Length != shipOfStages.Length)
 		{
 			Debug.Log("data count error");
 		}
@@ -142,8 +142,8 @@ public class MainScript : MonoBehaviour
 		float[] floatArray = PlayerPrefsX.GetFloatArray("clearTimeOfStages");
 		for (int index = 0; index < maxStage; ++index)
 		{
-			scoreOfStages[index] = index >= ((System.Array)numArray).Length ? 0 : numArray[index];
-			clearTimeOfStages[index] = index >= ((System.Array)floatArray).Length ? 0.0f : floatArray[index];
+			scoreOfStages[index] = index >= numArray.Length ? 0 : numArray[index];
+			clearTimeOfStages[index] = index >= floatArray.Length ? 0.0f : floatArray[index];
 		}
 	}
 
@@ -333,12 +333,12 @@ public class MainScript : MonoBehaviour
 			maxSucceed = PlayerPrefs.GetInt(keyMaxSucceed);
 		cameraFirstRotation = cam1.transform.rotation;
 		cam2OriginalFieldOfView = cam2.fieldOfView;
-		cursorHitTest = (GameObject) Instantiate((UnityEngine.Object) cursorCollider, Vector3.zero, Quaternion.identity);
+		cursorHitTest = Instantiate(cursorCollider, Vector3.zero, Quaternion.identity);
 		ResetStatus();
 		if (bStageGame)
 		{
 			bStageSelectWindow = true;
-			focusedControl = string.Format("ST{0:00}", (object) 0);
+			focusedControl = string.Format("ST{0:00}", 0);
 		}
 	}
 
@@ -362,20 +362,20 @@ public class MainScript : MonoBehaviour
 		Rigidbody rb = null;
 		int index = 0;
 		GameObject[] gs = gos;
-		int num1 = ((System.Array)gs).Length;
+		int num1 = gs.Length;
 		for (; index < num1; rb.useGravity = false, ++index)
 		{
 			rb = (Rigidbody) gs[index].GetComponent(typeof (Rigidbody));
 		}
-		yield return (object) new WaitForSeconds((float) 3);
+		yield return new WaitForSeconds((float) 3);
 		++currentStage;
 		gos = GameObject.FindGameObjectsWithTag("Player");
 		int num2 = 0;
 		GameObject[] gs2 = gos;
-		int num3 = ((System.Array)gs2).Length;
+		int num3 = gs2.Length;
 		for (; num2 < num3; ++num2)
 		{
-			Destroy((UnityEngine.Object) gs2[num2]);
+			Destroy(gs2[num2]);
 		}
 		bStageClear = false;
 		if (currentStage >= maxStage)
@@ -391,10 +391,10 @@ public class MainScript : MonoBehaviour
 		GameObject[] gos = GameObject.FindGameObjectsWithTag("Ship");
 		int index1 = 0;
 		GameObject[] gs1 = gos;
-		int num1 = ((System.Array)gs1).Length;
+		int num1 = gs1.Length;
 		for (; index1 < num1; ++index1)
 		{
-			Destroy((UnityEngine.Object) gs1[index1]);
+			Destroy(gs1[index1]);
 		}
 		cam1.enabled = true;
 		cam2.enabled = false;
@@ -417,9 +417,9 @@ public class MainScript : MonoBehaviour
 		Rigidbody rb = (Rigidbody) cursor.GetComponent(typeof (Rigidbody));
 		rb.isKinematic = true;
 		rb.useGravity = false;
-		yield return (object) new WaitForSeconds((float) 3);
-		((KinokoStatus) cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationWink();
-		yield return (object) new WaitForSeconds((float) 4);
+		yield return new WaitForSeconds((float) 3);
+		(cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationWink();
+		yield return new WaitForSeconds((float) 4);
 		isLoading = true;
 		SceneManager.LoadScene("StartMenu");
 		bEnableWindow = false;
@@ -434,7 +434,7 @@ public class MainScript : MonoBehaviour
 		tex.ReadPixels(new Rect((float) 0, (float) 0, (float) width, (float) height), 0, 0);
 		tex.Apply();
 		byte[] bytes = tex.EncodeToPNG();
-		Destroy((UnityEngine.Object) tex);
+		Destroy(tex);
 		string str1 = Application.persistentDataPath;
 		string str2 = RuntimeServices.op_Addition(str1, "/Screenshot.png");
 		ssFilePath = str2;
@@ -467,21 +467,21 @@ public class MainScript : MonoBehaviour
 		GameObject[] os1 = GameObject.FindGameObjectsWithTag("Player");
 		int index1 = 0;
 		GameObject[] os2 = os1;
-		int num1 = ((System.Array)os2).Length;
+		int num1 = os2.Length;
 		for (; index1 < num1; ++index1)
 		{
-			Destroy((UnityEngine.Object) os2[index1]);
+			Destroy(os2[index1]);
 		}
 		os1 = GameObject.FindGameObjectsWithTag("Ship");
 		int index2 = 0;
 		GameObject[] os3 = os1;
-		int num2 = ((System.Array)os3).Length;
+		int num2 = os3.Length;
 		for (; index2 < num2; ++index2)
 		{
-			Destroy((UnityEngine.Object) os3[index2]);
+			Destroy(os3[index2]);
 		}
-		ShipKind shipKind = !(bool) bStageGame ? ShipKind.Normal : shipOfStages[(uint) currentStage];
-		Instantiate((UnityEngine.Object) prefabShips[(uint) shipKind], shipOffsets[(uint) shipKind], shipKind != ShipKind.Light ? Quaternion.AngleAxis((float) 270, Vector3.right) : Quaternion.identity);
+		ShipKind shipKind = !bStageGame ? ShipKind.Normal : shipOfStages[currentStage];
+		Instantiate(prefabShips[(uint) shipKind], shipOffsets[(uint) shipKind], shipKind != ShipKind.Light ? Quaternion.AngleAxis((float) 270, Vector3.right) : Quaternion.identity);
 		Time.timeScale = (float) 1;
 		bStageSelectWindow = false;
 		CreatePiece();
@@ -499,28 +499,28 @@ public class MainScript : MonoBehaviour
 
 	public static void ChangeFaceTexture(int idx)
 	{
-		Debug.Log((object) RuntimeServices.op_Addition("idx = ", (object) idx));
+		Debug.Log(RuntimeServices.op_Addition("idx = ", idx));
 		faceTextureNo = idx;
 	}
 
 	public virtual GameObject InstantiatePiece(int kind, Vector3 position)
 	{
-		GameObject piece = (GameObject) null;
+		GameObject piece = null;
 		GameObject gameObject;
 		if (kind == -1)
 		{
-			piece = (GameObject) Instantiate((UnityEngine.Object) prefabPieces[(uint) 2], position, Quaternion.identity);
+			piece = Instantiate(prefabPieces[2], position, Quaternion.identity);
 			gameObject = piece;
 		}
 		else if (kind == -2)
 		{
-			piece = (GameObject) Instantiate((UnityEngine.Object) prefabPieces[(uint) 3], position, Quaternion.identity);
+			piece = Instantiate(prefabPieces[3], position, Quaternion.identity);
 			gameObject = piece;
 		}
 		else
 		{
 			kind = 0;
-			piece = (GameObject) Instantiate((UnityEngine.Object) prefabPieces[(uint) 0], position, Quaternion.identity);
+			piece = Instantiate(prefabPieces[0], position, Quaternion.identity);
 			gameObject = piece;
 		}
 		return gameObject;
@@ -531,7 +531,7 @@ public class MainScript : MonoBehaviour
 		PieceKind pieceKind1 = new PieceKind();
 		if (bStageGame)
 		{
-			pieceKind1 = (PieceKind) piecesOfStages[(uint) currentStage][turnIndex];
+			pieceKind1 = (PieceKind) piecesOfStages[currentStage][turnIndex];
 		}
 		else
 		{
@@ -555,7 +555,7 @@ public class MainScript : MonoBehaviour
 		{
 			int index = 0;
 			GameObject[] os2 = os;
-			int num = ((System.Array)os2).Length;
+			int num = os2.Length;
 			for (; index < num; ++index)
 			{
 				c = (Collider) os2[index].GetComponent(typeof (Collider));
@@ -623,7 +623,7 @@ public class MainScript : MonoBehaviour
 			{
 				index1 = 0;
 				componentArray = components;
-				for (length1 = ((System.Array)componentArray).Length; index1 < length1; ++index1)
+				for (length1 = componentArray.Length; index1 < length1; ++index1)
 				{
 					if ("Head" == ((SkinnedMeshRenderer) componentArray[index1]).gameObject.name || "Body" == ((SkinnedMeshRenderer) componentArray[index1]).gameObject.name)
 					{
@@ -658,7 +658,7 @@ public class MainScript : MonoBehaviour
 			{
 				int index2 = 0;
 				Component[] signs = components;
-				int num = ((System.Array)signs).Length;
+				int num = signs.Length;
 				for (; index2 < num; ++index2)
 				{
 					if ("Body" == ((SkinnedMeshRenderer) signs[index2]).gameObject.name)
@@ -672,7 +672,7 @@ public class MainScript : MonoBehaviour
 			break;
 		}
 		lastTime = Time.time;
-		if ((bool) bGrabMode)
+		if (bGrabMode)
 		{
 			grabStatus = GrabStatus.Ready;
 			bKeyPressing = false;
@@ -683,7 +683,7 @@ public class MainScript : MonoBehaviour
 
 	public virtual IEnumerator PlayGameoverSound()
 	{
-		yield return (object) new WaitForSeconds((float) 2);
+		yield return new WaitForSeconds((float) 2);
 		GetComponent<AudioSource>().PlayOneShot(gameOverSound);
 	}
 
@@ -703,39 +703,39 @@ public class MainScript : MonoBehaviour
 	public virtual IEnumerator highScoreUpdated()
 	{
 		highScoreUpdate = true;
-		yield return (object) new WaitForSeconds(0.25f);
+		yield return new WaitForSeconds(0.25f);
 		highScoreUpdate = false;
-		yield return (object) new WaitForSeconds(0.25f);
+		yield return new WaitForSeconds(0.25f);
 		highScoreUpdate = true;
-		yield return (object) new WaitForSeconds(0.25f);
+		yield return new WaitForSeconds(0.25f);
 		highScoreUpdate = false;
 	}
 
 	public virtual IEnumerator updateScore()
 	{
-		yield return (object) new WaitForSeconds(scoreUpdateDelay);
+		yield return new WaitForSeconds(scoreUpdateDelay);
 		score += updatePoint;
 		updatePoint = 0.0;
 		if (highScore < score)
 		{
 			highScore = score;
-			if (!(bool) bStageGame)
+			if (!bStageGame)
 				PlayerPrefs.SetInt(KEY_HIGH_SCORE, (int) highScore);
 			StartCoroutine(highScoreUpdated());
 		}
 		scoreUpdate = true;
-		yield return (object) new WaitForSeconds(0.25f);
+		yield return new WaitForSeconds(0.25f);
 		scoreUpdate = false;
-		yield return (object) new WaitForSeconds(0.25f);
+		yield return new WaitForSeconds(0.25f);
 		scoreUpdate = true;
-		yield return (object) new WaitForSeconds(0.25f);
+		yield return new WaitForSeconds(0.25f);
 		scoreUpdate = false;
 	}
 
 	public virtual IEnumerator ShowSafeText()
 	{
 		bShowSafeText = true;
-		yield return (object) new WaitForSeconds((float) 1);
+		yield return new WaitForSeconds((float) 1);
 		bShowSafeText = false;
 	}
 
@@ -749,36 +749,36 @@ public class MainScript : MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		object obj = (object) null;
+		object obj = null;
 		Vector3 pos1 = new Vector3();
 		Vector3 pos2 = new Vector3();
-		Rigidbody rb = (Rigidbody) null;
-		if ((bool) bAllStageCleared)
+		Rigidbody rb = null;
+		if (bAllStageCleared)
 		{
-			if ((bool) (UnityEngine.Object) cursor && cursor.transform.position.y > 2.5)
+			if (cursor && cursor.transform.position.y > 2.5)
 				cursor.transform.position = cursor.transform.position + new Vector3((float) 0, -0.04f, (float) 0);
 		}
-		else if ((bool) bStageClear)
+		else if (bStageClear)
 		{
 			GameObject[] os = GameObject.FindGameObjectsWithTag("Player");
 			int index = 0;
 			GameObject[] os2 = os;
-			int num = ((System.Array)os2).Length;
+			int num = os2.Length;
 			for (; index < num; ++index)
 			{
 				rb = (Rigidbody) os2[index].GetComponent(typeof (Rigidbody));
 				rb.AddForce(Vector3.up * (float) 1);
 			}
 		}
-		else if ((bool) (UnityEngine.Object) cursor)
+		else if (cursor)
 		{
 			if (!bDragCursor)
 			{
-				obj = (object) Quaternion.LookRotation(new Vector3(0, cameraBounds.center.y, cameraBounds.center.z) - cam1.transform.position);
+				obj = Quaternion.LookRotation(new Vector3(0, cameraBounds.center.y, cameraBounds.center.z) - cam1.transform.position);
 				cam1.transform.rotation = Quaternion.Slerp(cam1.transform.rotation, (Quaternion) obj, Time.deltaTime * panSpeed);
 				pos1 = cam1.WorldToScreenPoint(cameraBounds.min);
 				pos2 = cam1.WorldToScreenPoint(cameraBounds.max);
-				if (pos2.x < 0 || ((float) pos1.x < 0 || (float) pos2.x > (float) Screen.currentResolution.width || (float) pos1.x > (float) Screen.currentResolution.width || (float) pos2.y < 0 || (float) pos1.y < 0 || (float) pos2.y > (float) Screen.currentResolution.height || pos1.y > (float) Screen.currentResolution.height))
+				if (pos2.x < 0 || (pos1.x < 0 || pos2.x > Screen.currentResolution.width || pos1.x > Screen.currentResolution.width || pos2.y < 0 || pos1.y < 0 || pos2.y > Screen.currentResolution.height || pos1.y > Screen.currentResolution.height))
 					cam1.fieldOfView = cam1.fieldOfView + zoomSpeed;
 			}
 		}
@@ -786,7 +786,7 @@ public class MainScript : MonoBehaviour
 		{
 			pos1 = cam2.WorldToScreenPoint(objectBounds.min);
 			pos2 = cam2.WorldToScreenPoint(objectBounds.max);
-			if ((double) pos2.x >= 0.0 && (double) pos1.x >= 0.0 && ((double) pos2.x <= (double) Screen.currentResolution.width && (double) pos1.x <= (double) Screen.currentResolution.width && ((double) pos2.y >= 0.0 && (double) pos1.y >= 0.0 && (double) pos2.y <= (double) Screen.currentResolution.height) && pos1.y <= (double) Screen.currentResolution.height))
+			if (pos2.x >= 0.0 && pos1.x >= 0.0 && (pos2.x <= Screen.currentResolution.width && pos1.x <= Screen.currentResolution.width && (pos2.y >= 0.0 && pos1.y >= 0.0 && pos2.y <= Screen.currentResolution.height) && pos1.y <= Screen.currentResolution.height))
 				return;
 			cam2.fieldOfView = cam2.fieldOfView + zoomSpeed;
 		}
@@ -796,7 +796,7 @@ public class MainScript : MonoBehaviour
 	{
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			if ((bool) bLandscape)
+			if (bLandscape)
 				Screen.orientation = ScreenOrientation.LandscapeLeft;
 			else
 				Screen.orientation = ScreenOrientation.Portrait;
@@ -831,7 +831,7 @@ public class MainScript : MonoBehaviour
 		timeleft -= Time.deltaTime;
 		accum += Time.timeScale / Time.deltaTime;
 		++frames;
-		if ((double) timeleft > 0.0)
+		if (timeleft > 0.0)
 			return;
 		fpsText = RuntimeServices.op_Addition(string.Empty, (accum / frames).ToString("f2"));
 		timeleft = updateInterval;
@@ -843,7 +843,7 @@ public class MainScript : MonoBehaviour
 	{
 		this.fpsUpdate();
 		GameObject[] os = null;
-		Rigidbody rb = (Rigidbody) null;
+		Rigidbody rb = null;
 		if (gameOver)
 		{
 		}
@@ -851,7 +851,7 @@ public class MainScript : MonoBehaviour
 		{
 			if (!bAllStageCleared && !bStageClear)
 			{
-				if ((bool) (UnityEngine.Object) cursor)
+				if (cursor)
 				{
 					Vector3 mousePosition = Input.mousePosition;
 					Ray ray = Camera.main.ScreenPointToRay(mousePosition);
@@ -865,17 +865,17 @@ public class MainScript : MonoBehaviour
 							{
 								if (nDirectionKeyEvent == 5)
 								{
-									((KinokoStatus) cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationIdle();
+									(cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationIdle();
 									rigidbody.isKinematic = false;
 									rigidbody.useGravity = true;
 									lastTime = Time.time;
-									cursor = (GameObject) null;
+									cursor = null;
 									bDragCursor = false;
 									grabStatus = GrabStatus.Release;
 									os = GameObject.FindGameObjectsWithTag("Player");
 									int index = 0;
 									GameObject[] gameObjectsWithTag = os;
-									int length = ((System.Array)gameObjectsWithTag).Length;
+									int length = gameObjectsWithTag.Length;
 									for (; index < length; ++index)
 									{
 										((KinokoStatus) gameObjectsWithTag[index].GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationBalance();
@@ -884,9 +884,9 @@ public class MainScript : MonoBehaviour
 								else
 								{
 									Vector3 vector2 = cursor.transform.position;
-									if ((bool) bKeyPressing)
+									if (bKeyPressing)
 									{
-										if ((double) keyTimer == 0.0)
+										if (keyTimer == 0.0)
 										{
 											int num1 = nDirectionKeyEvent;
 											if (num1 == 8)
@@ -898,7 +898,7 @@ public class MainScript : MonoBehaviour
 											else if (num1 == 2)
 												vector2 = vector2 - Vector3.up * movePitch;
 										}
-										else if ((double) keyTimer > (double) repeatStartTime)
+										else if (keyTimer > repeatStartTime)
 										{
 											int num2 = nDirectionKeyEvent;
 											if (num2 == 8)
@@ -923,16 +923,16 @@ public class MainScript : MonoBehaviour
 									cursor.transform.position = vector3 + cursorOffset;
 								if (Input.GetMouseButtonUp(0))
 								{
-									((KinokoStatus) cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationIdle();
+									(cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationIdle();
 									rigidbody.isKinematic = false;
 									rigidbody.useGravity = true;
 									lastTime = Time.time;
-									cursor = (GameObject) null;
+									cursor = null;
 									bDragCursor = false;
 									os = GameObject.FindGameObjectsWithTag("Player");
 									int index = 0;
 									GameObject[] gameObjectsWithTag = os;
-									int length = ((System.Array)gameObjectsWithTag).Length;
+									int length = gameObjectsWithTag.Length;
 									for (; index < length; ++index)
 									{
 										((KinokoStatus) gameObjectsWithTag[index].GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationBalance();
@@ -943,7 +943,7 @@ public class MainScript : MonoBehaviour
 					}
 					else
 					{
-						((KinokoStatus) cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationRotate();
+						(cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationRotate();
 						if (grabStatus == GrabStatus.Ready)
 						{
 							if (nDirectionKeyEvent != 0)
@@ -957,7 +957,7 @@ public class MainScript : MonoBehaviour
 								cursor.transform.localRotation = Quaternion.identity;
 								bDragCursor = true;
 								grabStatus = GrabStatus.Grab;
-								((KinokoStatus) cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationDrag();
+								(cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationDrag();
 								cursorHitTest.transform.position = cursorHitTest.transform.position + Vector3.up * 10f;
 							}
 						}
@@ -972,17 +972,17 @@ public class MainScript : MonoBehaviour
 									stageStartTime = Time.time;
 								cursor.transform.localRotation = Quaternion.identity;
 								bDragCursor = true;
-								((KinokoStatus) cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationDrag();
+								(cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationDrag();
 								cursorHitTest.transform.position = cursorHitTest.transform.position + Vector3.up * 10f;
 							}
 						}
 					}
 				}
-				else if ((bool) (UnityEngine.Object) currentObject)
+				else if (currentObject)
 				{
 					nDirectionKeyEvent = 0;
 					os = GameObject.FindGameObjectsWithTag("Player");
-					if (cam1.enabled && (double) Time.time > (double) lastTime + 0.5)
+					if (cam1.enabled && Time.time > lastTime + 0.5)
 					{
 						cam1.enabled = false;
 						cam2.enabled = true;
@@ -990,7 +990,7 @@ public class MainScript : MonoBehaviour
 					bool flag = false;
 					int index = 0;
 					GameObject[] gos = os;
-					int num = ((System.Array)gos).Length;
+					int num = gos.Length;
 					for (; index < num; ++index)
 					{
 						rb = (Rigidbody) gos[index].GetComponent(typeof (Rigidbody));
@@ -999,17 +999,17 @@ public class MainScript : MonoBehaviour
 					}
 					if ((!flag && Time.time > lastTime + (float) 1) || Time.time > lastTime + judgeTime)
 					{
-						if ((bool) bStageGame && turnIndex == piecesOfStages[(uint) currentStage].length - 1)
+						if (bStageGame && turnIndex == piecesOfStages[currentStage].length - 1)
 						{
 							StartCoroutine(StageClear());
 						}
 						else
 						{
-							numSucceed += (double) 1;
+							numSucceed += 1;
 							if (numPlayers == 1)
 							{
 								updatePoint = (double) Mathf.Floor(currentMass * 100 * (Vector3.Distance(new Vector3((float) 0, (float) 0, (float) 0), currentObject.transform.position) + 1)) * 10 + numSucceed * 100;
-								GameObject gameObject = (GameObject) Instantiate((UnityEngine.Object) prefabPointText, currentObject.transform.position, Quaternion.identity);
+								GameObject gameObject = Instantiate(prefabPointText, currentObject.transform.position, Quaternion.identity);
 								gameObject.transform.Rotate((float) 0, (float) 180, (float) 0);
 								gameObject.transform.position = gameObject.transform.position + new Vector3((float) 0, -0.5f, (float) 0);
 								Component[] comps = gameObject.GetComponentsInChildren(typeof (TextMesh));
@@ -1017,13 +1017,13 @@ public class MainScript : MonoBehaviour
 								{
 									int index1 = 0;
 									Component[] comps2 = comps;
-									int length = ((System.Array)comps2).Length;
+									int length = comps2.Length;
 									for (; index1 < length; ++index1)
 									{
-										((TextMesh) comps2[index1]).text = RuntimeServices.op_Addition(string.Empty, (object) updatePoint);
+										((TextMesh) comps2[index1]).text = RuntimeServices.op_Addition(string.Empty, updatePoint);
 									}
 								}
-								Destroy((UnityEngine.Object) gameObject, scoreUpdateDelay);
+								Destroy(gameObject, scoreUpdateDelay);
 								StartCoroutine(updateScore());
 							}
 							if (maxSucceed < numSucceed)
@@ -1033,13 +1033,13 @@ public class MainScript : MonoBehaviour
 							}
 							int index2 = 0;
 							GameObject[] gameObjectsWithTag = os;
-							int length1 = ((System.Array)gameObjectsWithTag).Length;
+							int length1 = gameObjectsWithTag.Length;
 							for (; index2 < length1; ++index2)
 							{
 								((KinokoStatus) gameObjectsWithTag[index2].GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationIdle();
 							}
 							StartCoroutine(ShowSafeText());
-							if ((bool) (UnityEngine.Object) safeSound)
+							if (safeSound)
 								GetComponent<AudioSource>().PlayOneShot(safeSound);
 							NextTurn();
 							CreatePiece();
@@ -1052,7 +1052,7 @@ public class MainScript : MonoBehaviour
 		}
 		if (Input.GetKeyUp(KeyCode.Escape))
 		{
-			if ((bool) bPause)
+			if (bPause)
 			{
 				Time.timeScale = (float) 1;
 				bPause = false;
@@ -1060,7 +1060,7 @@ public class MainScript : MonoBehaviour
 			}
 			if (bStageSelectWindow || gameOver)
 				return;
-			if (!(bool) bQueryExitDialog)
+			if (!bQueryExitDialog)
 			{
 				Time.timeScale = (float) 0;
 				previousFocusedControl = focusedControl;
@@ -1077,7 +1077,7 @@ public class MainScript : MonoBehaviour
 		{
 			if (bStageSelectWindow)
 				return;
-			if (!(bool) bPause)
+			if (!bPause)
 			{
 				Time.timeScale = (float) 0;
 				bPause = true;
@@ -1093,7 +1093,7 @@ public class MainScript : MonoBehaviour
 			KeyActionUp("6");
 		else if (Input.GetKeyUp(KeyCode.Return) || Input.GetKeyUp(KeyCode.JoystickButton0))
 		{
-			if ((bool) bPressedCenter)
+			if (bPressedCenter)
 				KeyActionUp("5");
 			bPressedCenter = false;
 		}
@@ -1114,25 +1114,25 @@ public class MainScript : MonoBehaviour
 	public virtual IEnumerator Shutter()
 	{
 		GetComponent<AudioSource>().PlayOneShot(sutterSound);
-		yield return (object) new WaitForSeconds(0.02f);
+		yield return new WaitForSeconds(0.02f);
 		Quaternion qt = Quaternion.AngleAxis((float) 180, Vector3.up);
-		GameObject flushLight = (GameObject) Instantiate((UnityEngine.Object) prefabFlushLight, Vector3.zero, qt);
-		Destroy((UnityEngine.Object) flushLight, 0.1f);
-		yield return (object) new WaitForSeconds(0.2f);
+		GameObject flushLight = Instantiate(prefabFlushLight, Vector3.zero, qt);
+		Destroy(flushLight, 0.1f);
+		yield return new WaitForSeconds(0.2f);
 		string tweetStr = null;
 		string tweetTitle = null;
 		string tweetUrl = null;
-		if ((bool) bJapanese)
+		if (bJapanese)
 		{
 			tweetStr = tweetTitle = "\u30ad\u30ce\u30b3\u30d0\u30e9\u30f3\u30b9 ";
-			if ((bool) bStageGame)
+			if (bStageGame)
 			{
-				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u30b9\u30c6\u30fc\u30b8", (object) (currentStage + 1)), " \u30b9\u30b3\u30a2:"), (object) score));
+				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u30b9\u30c6\u30fc\u30b8", currentStage + 1), " \u30b9\u30b3\u30a2:"), score));
 				tweetStr = str4;
 			}
 			else
 			{
-				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u30cf\u30a4\u30b9\u30b3\u30a2:", (object) highScore), "  \u6700\u591a\u30ad\u30ce\u30b3\u6570:"), (object) maxSucceed));
+				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u30cf\u30a4\u30b9\u30b3\u30a2:", highScore), "  \u6700\u591a\u30ad\u30ce\u30b3\u6570:"), maxSucceed));
 				tweetStr = str4;
 			}
 			string str5 = RuntimeServices.op_Addition(tweetStr, " #kinobala ");
@@ -1145,14 +1145,14 @@ public class MainScript : MonoBehaviour
 		else
 		{
 			tweetStr = tweetTitle = "Sky Mushroom ";
-			if ((bool) bStageGame)
+			if (bStageGame)
 			{
-				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Stage", (object) (currentStage + 1)), " Score:"), (object) score));
+				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Stage", currentStage + 1), " Score:"), score));
 				tweetStr = str4;
 			}
 			else
 			{
-				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Hi-SCORE:", (object) highScore), " Max pieces:"), (object) maxSucceed));
+				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Hi-SCORE:", highScore), " Max pieces:"), maxSucceed));
 				tweetStr = str4;
 			}
 			string str5 = RuntimeServices.op_Addition(tweetStr, " #skymush ");
@@ -1163,7 +1163,7 @@ public class MainScript : MonoBehaviour
 				tweetUrl = "http://game.example/";
 		}
 		if (Application.isEditor)
-			Debug.Log((object) tweetStr);
+			Debug.Log(tweetStr);
 		else
 			SocialConnector.Share(string.Empty, RuntimeServices.op_Addition(RuntimeServices.op_Addition(tweetStr, " "), tweetUrl), ssFilePath);
 		bTweetWindow = false;
@@ -1171,34 +1171,34 @@ public class MainScript : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		if ((bool) gSkin)
+		if (gSkin)
 		{
 			GUI.skin = gSkin;
 			GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3((float) Screen.width / SCREEN_WIDTH, (float) Screen.height / SCREEN_HEIGHT, (float) 1));
 		}
 		else
 		{
-			Debug.Log((object) "StartMenuGUI:GUI Skin object missing");
+			Debug.Log("StartMenuGUI:GUI Skin object missing");
 		}
-		if ((bool) shouldResetStatus)
+		if (shouldResetStatus)
 		{
 			ResetStatus();
 			shouldResetStatus = false;
 			return;
 		}
-		if ((bool) bShowDebugScreen)
+		if (bShowDebugScreen)
 		{
 			Rect rect = new Rect(10f, 10f, 150f, 200f);
-			GUI.Window(0, rect, new GUI.WindowFunction(((MainScript) this).DebugWindow), "Debug");
+			GUI.Window(0, rect, new GUI.WindowFunction(DebugWindow), "Debug");
 		}
-		if ((bool) bStageGame)
+		if (bStageGame)
 		{
-			if ((bool) bStageClear)
-				ShadowText(new Rect((float) 0, SCREEN_HEIGHT / 5 * 2, SCREEN_WIDTH, SCREEN_HEIGHT / 5), RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(strStage[(uint) StartMenuGui.langIdx], " "), (object) (currentStage + 1)), " "), strClear[(uint) StartMenuGui.langIdx]), GUI.skin.GetStyle("stageClearText"), GUI.skin.GetStyle("huiBlack"));
-			if ((bool) bShowStageNo)
+			if (bStageClear)
+				ShadowText(new Rect((float) 0, SCREEN_HEIGHT / 5 * 2, SCREEN_WIDTH, SCREEN_HEIGHT / 5), RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(strStage[StartMenuGui.langIdx], " "), currentStage + 1), " "), strClear[StartMenuGui.langIdx]), GUI.skin.GetStyle("stageClearText"), GUI.skin.GetStyle("huiBlack"));
+			if (bShowStageNo)
 			{
 				Rect rect = new Rect();
-				if ((bool) bLandscape)
+				if (bLandscape)
 					rect = calcCenterRect(SCREEN_HEIGHT / 3 * 2, SCREEN_HEIGHT / 3 * 2);
 				else
 					rect = calcCenterRect(SCREEN_WIDTH / 3 * 2, SCREEN_WIDTH / 3 * 2);
@@ -1208,76 +1208,76 @@ public class MainScript : MonoBehaviour
 				float width2 = num1 * 0.8f;
 				GUI.Box(rect, string.Empty);
 				float num3 = rect.yMin + height;
-				ShadowText(new Rect(rect.xMin, num3, rect.width, height), RuntimeServices.op_Addition(RuntimeServices.op_Addition(strStage[(uint) StartMenuGui.langIdx], " "), (object) (currentStage + 1)), GUI.skin.GetStyle("stageInfoText"), GUI.skin.GetStyle("huiBlack"));
+				ShadowText(new Rect(rect.xMin, num3, rect.width, height), RuntimeServices.op_Addition(RuntimeServices.op_Addition(strStage[StartMenuGui.langIdx], " "), currentStage + 1), GUI.skin.GetStyle("stageInfoText"), GUI.skin.GetStyle("huiBlack"));
 				float num4 = num3 + height;
 				float num5 = num4 + height;
-				GUI.Label(new Rect(rect.xMin, num5, width1, height), RuntimeServices.op_Addition(strAllCount[(uint) StartMenuGui.langIdx], ":"), GUI.skin.GetStyle("stageInfoHeadingText"));
-				GUI.Label(new Rect(rect.xMin + num1, num5, width2, height), RuntimeServices.op_Addition(string.Empty, (object) piecesOfStages[(uint) currentStage].length), GUI.skin.GetStyle("stageInfoDetailText"));
+				GUI.Label(new Rect(rect.xMin, num5, width1, height), RuntimeServices.op_Addition(strAllCount[StartMenuGui.langIdx], ":"), GUI.skin.GetStyle("stageInfoHeadingText"));
+				GUI.Label(new Rect(rect.xMin + num1, num5, width2, height), RuntimeServices.op_Addition(string.Empty, piecesOfStages[currentStage].length), GUI.skin.GetStyle("stageInfoDetailText"));
 				float num6 = num5 + height + height;
-				GUI.Label(new Rect(rect.xMin, num6, width1, height), RuntimeServices.op_Addition(strTargetScore[(uint) StartMenuGui.langIdx], ":"), GUI.skin.GetStyle("stageInfoHeadingText"));
-				GUI.Label(new Rect(rect.xMin + num1, num6, width2, height), RuntimeServices.op_Addition(string.Empty, (object) targetScoreOfStages[(uint) currentStage]), GUI.skin.GetStyle("stageInfoDetailText"));
+				GUI.Label(new Rect(rect.xMin, num6, width1, height), RuntimeServices.op_Addition(strTargetScore[StartMenuGui.langIdx], ":"), GUI.skin.GetStyle("stageInfoHeadingText"));
+				GUI.Label(new Rect(rect.xMin + num1, num6, width2, height), RuntimeServices.op_Addition(string.Empty, targetScoreOfStages[currentStage]), GUI.skin.GetStyle("stageInfoDetailText"));
 				float num7 = num6 + height;
-				GUI.Label(new Rect(rect.xMin, num7, width1, height), RuntimeServices.op_Addition(strBestScore[(uint) StartMenuGui.langIdx], ":"), GUI.skin.GetStyle("stageInfoHeadingText"));
+				GUI.Label(new Rect(rect.xMin, num7, width1, height), RuntimeServices.op_Addition(strBestScore[StartMenuGui.langIdx], ":"), GUI.skin.GetStyle("stageInfoHeadingText"));
 				Rect position = new Rect(rect.xMin + num1, num7, width2, height);
-				GUI.Label(position, RuntimeServices.op_Addition(string.Empty, (object) scoreOfStages[(uint) currentStage]), (double) scoreOfStages[(uint) currentStage] < (double) targetScoreOfStages[(uint) currentStage] ? GUI.skin.GetStyle("stageInfoDetailText") : GUI.skin.GetStyle("stageInfoDetailTextCleared"));
-				if (scoreOfStages[(uint) currentStage] >= targetScoreOfStages[(uint) currentStage])
+				GUI.Label(position, RuntimeServices.op_Addition(string.Empty, scoreOfStages[currentStage]), scoreOfStages[currentStage] < targetScoreOfStages[currentStage] ? GUI.skin.GetStyle("stageInfoDetailText") : GUI.skin.GetStyle("stageInfoDetailTextCleared"));
+				if (scoreOfStages[currentStage] >= targetScoreOfStages[currentStage])
 					GUI.Label(new Rect(position.xMax, num7, (float) 32, height), textureStar);
 				float num8 = num7 + height + height;
-				GUI.Label(new Rect(rect.xMin, num8, width1, height), RuntimeServices.op_Addition(strTargetTime[(uint) StartMenuGui.langIdx], ":"), GUI.skin.GetStyle("stageInfoHeadingText"));
-				GUI.Label(new Rect(rect.xMin + num1, num8, width2, height), FormatSeconds(targetTimeOfStages[(uint) currentStage], true), GUI.skin.GetStyle("stageInfoDetailText"));
+				GUI.Label(new Rect(rect.xMin, num8, width1, height), RuntimeServices.op_Addition(strTargetTime[StartMenuGui.langIdx], ":"), GUI.skin.GetStyle("stageInfoHeadingText"));
+				GUI.Label(new Rect(rect.xMin + num1, num8, width2, height), FormatSeconds(targetTimeOfStages[currentStage], true), GUI.skin.GetStyle("stageInfoDetailText"));
 				float num9 = num8 + height;
-				GUI.Label(new Rect(rect.xMin, num9, width1, height), RuntimeServices.op_Addition(strBestTime[(uint) StartMenuGui.langIdx], ":"), GUI.skin.GetStyle("stageInfoHeadingText"));
+				GUI.Label(new Rect(rect.xMin, num9, width1, height), RuntimeServices.op_Addition(strBestTime[StartMenuGui.langIdx], ":"), GUI.skin.GetStyle("stageInfoHeadingText"));
 				position = new Rect(rect.xMin + num1, num9, width2, height);
-				if ((double) clearTimeOfStages[(uint) currentStage] > 0.0 && (double) clearTimeOfStages[(uint) currentStage] <= (double) targetTimeOfStages[(uint) currentStage])
+				if (clearTimeOfStages[currentStage] > 0.0 && clearTimeOfStages[currentStage] <= targetTimeOfStages[currentStage])
 				{
-					GUI.Label(position, FormatSeconds(clearTimeOfStages[(uint) currentStage], true), GUI.skin.GetStyle("stageInfoDetailTextCleared"));
+					GUI.Label(position, FormatSeconds(clearTimeOfStages[currentStage], true), GUI.skin.GetStyle("stageInfoDetailTextCleared"));
 					GUI.Label(new Rect(position.xMax, num9, (float) 32, height), textureStar);
 				}
 				else
-					GUI.Label(position, FormatSeconds(clearTimeOfStages[(uint) currentStage], true), GUI.skin.GetStyle("stageInfoDetailText"));
+					GUI.Label(position, FormatSeconds(clearTimeOfStages[currentStage], true), GUI.skin.GetStyle("stageInfoDetailText"));
 			}
 		}
-		if ((bool) bShowSafeText)
+		if (bShowSafeText)
 			GUI.Label(new Rect((float) 0, SCREEN_HEIGHT / 5, SCREEN_WIDTH, SCREEN_HEIGHT / 5), textureSafe);
-		if ((bool) isLoading)
+		if (isLoading)
 			ShadowText(new Rect((float) 0, SCREEN_HEIGHT / 10 * 4, SCREEN_WIDTH, SCREEN_HEIGHT / 10), "Loading...", GUI.skin.GetStyle("huiGray"), GUI.skin.GetStyle("huiWhite"));
 		if (numPlayers == 1)
 		{
-			if (!(bool) bStageGame)
+			if (!bStageGame)
 			{
 				if (bLandscape)
 				{
 					GUI.Box(new Rect(SCREEN_WIDTH * 3 / 4 - 20, SCREEN_HEIGHT - 80, SCREEN_WIDTH / 4 + 15, (float) 75), string.Empty);
 					GUI.Label(new Rect(SCREEN_WIDTH * 3 / 4 - 20, SCREEN_HEIGHT - 90, SCREEN_WIDTH / 8 + 20, (float) 50), "HI-SCORE:", GUI.skin.GetStyle("counter"));
 					GUI.Label(new Rect(SCREEN_WIDTH * 3 / 4 - 20, SCREEN_HEIGHT - 50, SCREEN_WIDTH / 8 + 20, (float) 50), "SCORE:", GUI.skin.GetStyle("counter"));
-					if ((bool) highScoreUpdate)
-						GUI.Label(new Rect(SCREEN_WIDTH * 3 / 4 - 5, SCREEN_HEIGHT - 90, SCREEN_WIDTH / 4 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, (object) highScore), GUI.skin.GetStyle("counter-updating"));
+					if (highScoreUpdate)
+						GUI.Label(new Rect(SCREEN_WIDTH * 3 / 4 - 5, SCREEN_HEIGHT - 90, SCREEN_WIDTH / 4 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, highScore), GUI.skin.GetStyle("counter-updating"));
 					else
-						GUI.Label(new Rect(SCREEN_WIDTH * 3 / 4 - 5, SCREEN_HEIGHT - 90, SCREEN_WIDTH / 4 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, (object) highScore), GUI.skin.GetStyle("counter"));
-					if ((bool) scoreUpdate)
-						GUI.Label(new Rect(SCREEN_WIDTH * 3 / 4 - 5, SCREEN_HEIGHT - 50, SCREEN_WIDTH / 4 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, (object) score), GUI.skin.GetStyle("counter-updating"));
+						GUI.Label(new Rect(SCREEN_WIDTH * 3 / 4 - 5, SCREEN_HEIGHT - 90, SCREEN_WIDTH / 4 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, highScore), GUI.skin.GetStyle("counter"));
+					if (scoreUpdate)
+						GUI.Label(new Rect(SCREEN_WIDTH * 3 / 4 - 5, SCREEN_HEIGHT - 50, SCREEN_WIDTH / 4 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, score), GUI.skin.GetStyle("counter-updating"));
 					else
-						GUI.Label(new Rect(SCREEN_WIDTH * 3 / 4 - 5, SCREEN_HEIGHT - 50, SCREEN_WIDTH / 4 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, (object) score), GUI.skin.GetStyle("counter"));
+						GUI.Label(new Rect(SCREEN_WIDTH * 3 / 4 - 5, SCREEN_HEIGHT - 50, SCREEN_WIDTH / 4 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, score), GUI.skin.GetStyle("counter"));
 				}
 				else
 				{
 					GUI.Box(new Rect(SCREEN_WIDTH / 2 + 5, SCREEN_HEIGHT - 80, SCREEN_WIDTH / 2 - 10, (float) 75), string.Empty);
 					GUI.Label(new Rect(SCREEN_WIDTH / 2, SCREEN_HEIGHT - 90, SCREEN_WIDTH / 4 + 20, (float) 50), "HI-SCORE:", GUI.skin.GetStyle("counter"));
 					GUI.Label(new Rect(SCREEN_WIDTH / 2, SCREEN_HEIGHT - 50, SCREEN_WIDTH / 4 + 20, (float) 50), "SCORE:", GUI.skin.GetStyle("counter"));
-					if ((bool) highScoreUpdate)
-						GUI.Label(new Rect(SCREEN_WIDTH / 2, SCREEN_HEIGHT - 90, SCREEN_WIDTH / 2 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, (object) highScore), GUI.skin.GetStyle("counter-updating"));
+					if (highScoreUpdate)
+						GUI.Label(new Rect(SCREEN_WIDTH / 2, SCREEN_HEIGHT - 90, SCREEN_WIDTH / 2 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, highScore), GUI.skin.GetStyle("counter-updating"));
 					else
-						GUI.Label(new Rect(SCREEN_WIDTH / 2, SCREEN_HEIGHT - 90, SCREEN_WIDTH / 2 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, (object) highScore), GUI.skin.GetStyle("counter"));
-					if ((bool) scoreUpdate)
-						GUI.Label(new Rect(SCREEN_WIDTH / 2, SCREEN_HEIGHT - 50, SCREEN_WIDTH / 2 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, (object) score), GUI.skin.GetStyle("counter-updating"));
+						GUI.Label(new Rect(SCREEN_WIDTH / 2, SCREEN_HEIGHT - 90, SCREEN_WIDTH / 2 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, highScore), GUI.skin.GetStyle("counter"));
+					if (scoreUpdate)
+						GUI.Label(new Rect(SCREEN_WIDTH / 2, SCREEN_HEIGHT - 50, SCREEN_WIDTH / 2 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, score), GUI.skin.GetStyle("counter-updating"));
 					else
-						GUI.Label(new Rect(SCREEN_WIDTH / 2, SCREEN_HEIGHT - 50, SCREEN_WIDTH / 2 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, (object) score), GUI.skin.GetStyle("counter"));
+						GUI.Label(new Rect(SCREEN_WIDTH / 2, SCREEN_HEIGHT - 50, SCREEN_WIDTH / 2 - 10, (float) 50), RuntimeServices.op_Addition(string.Empty, score), GUI.skin.GetStyle("counter"));
 				}
 			}
 			else
 			{
 				Rect counterRect;
-				if ((bool) bLandscape)
+				if (bLandscape)
 					counterRect = new Rect(SCREEN_WIDTH - 550, SCREEN_HEIGHT - 85, (float) 540, (float) 80);
 				else
 					counterRect = new Rect((float) 120, SCREEN_HEIGHT - 85, SCREEN_WIDTH - 120 - 10, (float) 80);
@@ -1287,50 +1287,50 @@ public class MainScript : MonoBehaviour
 				float width = counterRect.width - num1 - num2 - 50;
 				float num3 = counterRect.xMin + num1 + 25;
 				GUI.Label(new Rect(counterRect.xMin, counterRect.yMin, (float) num1, (float) 40), "Stage:", GUI.skin.GetStyle("counterTitle"));
-				GUI.Label(new Rect(counterRect.xMin, counterRect.yMin, (float) num1, (float) 40), RuntimeServices.op_Addition(string.Empty, (object) (currentStage + 1)), GUI.skin.GetStyle("counter"));
+				GUI.Label(new Rect(counterRect.xMin, counterRect.yMin, (float) num1, (float) 40), RuntimeServices.op_Addition(string.Empty, currentStage + 1), GUI.skin.GetStyle("counter"));
 				GUI.Label(new Rect(counterRect.xMin, counterRect.yMin + 40, (float) 32, (float) 40), TextureKinokoMini);
-				GUI.Label(new Rect(counterRect.xMin, counterRect.yMin + 40, (float) num1, (float) 40), RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object) (turnIndex + 1)), "/"), (object) piecesOfStages[(uint) currentStage].length), GUI.skin.GetStyle("counter"));
+				GUI.Label(new Rect(counterRect.xMin, counterRect.yMin + 40, (float) num1, (float) 40), RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, turnIndex + 1), "/"), piecesOfStages[currentStage].length), GUI.skin.GetStyle("counter"));
 				GUI.Label(new Rect(num3, counterRect.yMin, width, (float) 40), "HI-SCORE:", GUI.skin.GetStyle("counterTitle"));
 				GUI.Label(new Rect(num3, counterRect.yMin + 40, width, (float) 40), "SCORE:", GUI.skin.GetStyle("counterTitle"));
-				GUI.Label(new Rect(num3, counterRect.yMin, width, (float) 40), RuntimeServices.op_Addition(string.Empty, (object) scoreOfStages[(uint) currentStage]), GUI.skin.GetStyle("counter"));
-				if ((bool) scoreUpdate)
-					GUI.Label(new Rect(num3, counterRect.yMin + 40, width, (float) 40), RuntimeServices.op_Addition(string.Empty, (object) score), GUI.skin.GetStyle("counter-updating"));
+				GUI.Label(new Rect(num3, counterRect.yMin, width, (float) 40), RuntimeServices.op_Addition(string.Empty, scoreOfStages[currentStage]), GUI.skin.GetStyle("counter"));
+				if (scoreUpdate)
+					GUI.Label(new Rect(num3, counterRect.yMin + 40, width, (float) 40), RuntimeServices.op_Addition(string.Empty, score), GUI.skin.GetStyle("counter-updating"));
 				else
-					GUI.Label(new Rect(num3, counterRect.yMin + 40, width, (float) 40), RuntimeServices.op_Addition(string.Empty, (object) score), GUI.skin.GetStyle("counter"));
+					GUI.Label(new Rect(num3, counterRect.yMin + 40, width, (float) 40), RuntimeServices.op_Addition(string.Empty, score), GUI.skin.GetStyle("counter"));
 				float num4 = counterRect.xMax - num2;
-				GUI.Label(new Rect(num4, counterRect.yMin, (float) num2, (float) 40), FormatSeconds(clearTimeOfStages[(uint) currentStage], false), GUI.skin.GetStyle("counter"));
-				if ((bool) gameOver)
+				GUI.Label(new Rect(num4, counterRect.yMin, (float) num2, (float) 40), FormatSeconds(clearTimeOfStages[currentStage], false), GUI.skin.GetStyle("counter"));
+				if (gameOver)
 					GUI.Label(new Rect(num4, counterRect.yMin + 40, (float) num2, (float) 40), FormatSeconds(0.0f, false), GUI.skin.GetStyle("counter"));
 				else
-					GUI.Label(new Rect(num4, counterRect.yMin + 40, (float) num2, (float) 40), this.FormatSeconds((double) stageStartTime == 0.0 ? stageFinishTime : Time.time - stageStartTime, false), GUI.skin.GetStyle("counter"));
+					GUI.Label(new Rect(num4, counterRect.yMin + 40, (float) num2, (float) 40), this.FormatSeconds(stageStartTime == 0.0 ? stageFinishTime : Time.time - stageStartTime, false), GUI.skin.GetStyle("counter"));
 			}
 		}
-		if ((bool) gameOver)
+		if (gameOver)
 		{
 			if (numPlayers == 1)
 			{
-				if (Application.platform == RuntimePlatform.IPhonePlayer && (bool) StartMenuGui.bUseGameCenter && ((bool) GameCenter.IsAuthenticated() && GUI.Button(new Rect((float) 5, (float) 5, SCREEN_WIDTH / 10, SCREEN_WIDTH / 10), TexutureLanking)))
+				if (Application.platform == RuntimePlatform.IPhonePlayer && StartMenuGui.bUseGameCenter && (GameCenter.IsAuthenticated() && GUI.Button(new Rect((float) 5, (float) 5, SCREEN_WIDTH / 10, SCREEN_WIDTH / 10), TexutureLanking)))
 					GameCenter.ShowLeaderboard();
-				if ((bool) bLandscape)
-					GUI.DrawTexture(new Rect(SCREEN_WIDTH / 8, SCREEN_HEIGHT / 6, SCREEN_WIDTH / 8 * 6, (float) 140), textureLoserText[(uint) (((System.Array)textureLoserText).Length - 1)], ScaleMode.ScaleToFit);
+				if (bLandscape)
+					GUI.DrawTexture(new Rect(SCREEN_WIDTH / 8, SCREEN_HEIGHT / 6, SCREEN_WIDTH / 8 * 6, (float) 140), textureLoserText[textureLoserText.Length - 1], ScaleMode.ScaleToFit);
 				else
-					GUI.DrawTexture(new Rect(SCREEN_WIDTH / 8, SCREEN_HEIGHT / 5, SCREEN_WIDTH / 8 * 6, (float) 140), textureLoserText[(uint) (((System.Array)textureLoserText).Length - 1)], ScaleMode.ScaleToFit);
+					GUI.DrawTexture(new Rect(SCREEN_WIDTH / 8, SCREEN_HEIGHT / 5, SCREEN_WIDTH / 8 * 6, (float) 140), textureLoserText[textureLoserText.Length - 1], ScaleMode.ScaleToFit);
 			}
-			else if ((bool) bLandscape)
-				GUI.DrawTexture(new Rect(SCREEN_WIDTH / 8, SCREEN_HEIGHT / 6, SCREEN_WIDTH / 8 * 6, (float) 140), textureLoserText[(uint) (turnIndex % numPlayers)], ScaleMode.ScaleToFit);
+			else if (bLandscape)
+				GUI.DrawTexture(new Rect(SCREEN_WIDTH / 8, SCREEN_HEIGHT / 6, SCREEN_WIDTH / 8 * 6, (float) 140), textureLoserText[turnIndex % numPlayers], ScaleMode.ScaleToFit);
 			else
-				GUI.DrawTexture(new Rect(SCREEN_WIDTH / 8, SCREEN_HEIGHT / 5, SCREEN_WIDTH / 8 * 6, (float) 140), textureLoserText[(uint) (turnIndex % numPlayers)], ScaleMode.ScaleToFit);
+				GUI.DrawTexture(new Rect(SCREEN_WIDTH / 8, SCREEN_HEIGHT / 5, SCREEN_WIDTH / 8 * 6, (float) 140), textureLoserText[turnIndex % numPlayers], ScaleMode.ScaleToFit);
 			string controlName;
 			string styleName;
-			if ((bool) bLandscape)
+			if (bLandscape)
 			{
 				controlName = "GO1";
 				styleName = controlName == focusedControl ? "FocusedPlayersButton" : "PlayersButton";
-				if (GUI.Button(new Rect(SCREEN_WIDTH / 4, SCREEN_HEIGHT / 2 - 60, SCREEN_WIDTH / 2, (float) 100), !(bool) bJapanese ? "Retry" : "\u30ea\u30c8\u30e9\u30a4", GUI.skin.GetStyle(styleName)))
+				if (GUI.Button(new Rect(SCREEN_WIDTH / 4, SCREEN_HEIGHT / 2 - 60, SCREEN_WIDTH / 2, (float) 100), !bJapanese ? "Retry" : "\u30ea\u30c8\u30e9\u30a4", GUI.skin.GetStyle(styleName)))
 					ResetStatus();
 				controlName = "GO2";
 				styleName = controlName == focusedControl ? "FocusedPlayersButton" : "PlayersButton";
-				if (GUI.Button(new Rect(SCREEN_WIDTH / 4, SCREEN_HEIGHT / 2 + 100, SCREEN_WIDTH / 2, (float) 100), !(bool) bJapanese ? "Top Menu" : "\u30c8\u30c3\u30d7\u30e1\u30cb\u30e5\u30fc\u3078", GUI.skin.GetStyle(styleName)))
+				if (GUI.Button(new Rect(SCREEN_WIDTH / 4, SCREEN_HEIGHT / 2 + 100, SCREEN_WIDTH / 2, (float) 100), !bJapanese ? "Top Menu" : "\u30c8\u30c3\u30d7\u30e1\u30cb\u30e5\u30fc\u3078", GUI.skin.GetStyle(styleName)))
 				{
 					isLoading = true;
 					SceneManager.LoadScene("StartMenu");
@@ -1341,11 +1341,11 @@ public class MainScript : MonoBehaviour
 			{
 				controlName = "GO1";
 				styleName = controlName == focusedControl ? "FocusedPlayersButton" : "PlayersButton";
-				if (GUI.Button(new Rect(SCREEN_WIDTH / 2 - SCREEN_WIDTH / 3 * 2 / 2, SCREEN_HEIGHT / 2 - 60, SCREEN_WIDTH / 3 * 2, (float) 100), !(bool) bJapanese ? "Retry" : "\u30ea\u30c8\u30e9\u30a4", GUI.skin.GetStyle(styleName)))
+				if (GUI.Button(new Rect(SCREEN_WIDTH / 2 - SCREEN_WIDTH / 3 * 2 / 2, SCREEN_HEIGHT / 2 - 60, SCREEN_WIDTH / 3 * 2, (float) 100), !bJapanese ? "Retry" : "\u30ea\u30c8\u30e9\u30a4", GUI.skin.GetStyle(styleName)))
 					ResetStatus();
 				controlName = "GO2";
 				styleName = controlName == focusedControl ? "FocusedPlayersButton" : "PlayersButton";
-				if (GUI.Button(new Rect(SCREEN_WIDTH / 2 - SCREEN_WIDTH / 3 * 2 / 2, SCREEN_HEIGHT / 2 + 100, SCREEN_WIDTH / 3 * 2, (float) 100), !(bool) bJapanese ? "Top Menu" : "\u30c8\u30c3\u30d7\u30e1\u30cb\u30e5\u30fc\u3078", GUI.skin.GetStyle(styleName)))
+				if (GUI.Button(new Rect(SCREEN_WIDTH / 2 - SCREEN_WIDTH / 3 * 2 / 2, SCREEN_HEIGHT / 2 + 100, SCREEN_WIDTH / 3 * 2, (float) 100), !bJapanese ? "Top Menu" : "\u30c8\u30c3\u30d7\u30e1\u30cb\u30e5\u30fc\u3078", GUI.skin.GetStyle(styleName)))
 				{
 					isLoading = true;
 					SceneManager.LoadScene("StartMenu");
@@ -1355,9 +1355,9 @@ public class MainScript : MonoBehaviour
 			if (focusedControl.Substring(0, 2) != "GO")
 				focusedControl = "GO1";
 		}
-		else if ((bool) bAllStageCleared)
+		else if (bAllStageCleared)
 		{
-			if ((bool) bLandscape)
+			if (bLandscape)
 				GUI.Label(new Rect((float) 0, SCREEN_HEIGHT / 5 * 4, SCREEN_WIDTH, SCREEN_HEIGHT / 5), "CONGRATULATIONS!", GUI.skin.GetStyle("stageClearText"));
 			else
 				GUI.Label(new Rect((float) 0, SCREEN_WIDTH / 5 * 4, SCREEN_WIDTH, SCREEN_HEIGHT / 5), "CONGRATULATIONS!", GUI.skin.GetStyle("stageClearText"));
@@ -1365,63 +1365,63 @@ public class MainScript : MonoBehaviour
 		else
 		{
 			Rect rect;
-			if ((bool) bLandscape)
+			if (bLandscape)
 				rect = new Rect(5f, 5f, 20f, 370f);
 			else
 				rect = new Rect(5f, SCREEN_HEIGHT / 2, 20f, 370f);
 			GUI.Box(rect, string.Empty);
-			if (!(bool) bStageClear && !(bool) (UnityEngine.Object) cursor && (double) Time.time > (double) lastTime + (double) 2)
+			if (!bStageClear && !cursor && Time.time > lastTime + 2.0)
 			{
 				float num1 = Time.time - lastTime;
-				if ((double) num1 > (double) judgeTime)
+				if (num1 > judgeTime)
 					num1 = judgeTime;
 				float num2 = (rect.height - 4f) * (num1 / judgeTime);
 				float num3 = rect.yMin + 2 + (rect.height - 4f) - num2;
 				GUI.Box(new Rect(rect.xMin + 2f, num3, rect.width - 4f, num2), string.Empty, GUI.skin.GetStyle("box-green"));
 			}
-			if (!(bool) bValviliaSTB)
+			if (!bValviliaSTB)
 			{
-				if ((bool) bLandscape)
+				if (bLandscape)
 				{
-					if ((bool) GUI.Button(new Rect(SCREEN_WIDTH - SCREEN_HEIGHT / 10 - 5, (float) 5, SCREEN_HEIGHT / 10, SCREEN_HEIGHT / 10), TexturePause))
+					if (GUI.Button(new Rect(SCREEN_WIDTH - SCREEN_HEIGHT / 10 - 5, (float) 5, SCREEN_HEIGHT / 10, SCREEN_HEIGHT / 10), TexturePause))
 					{
 						bPause = true;
 						Time.timeScale = (float) 0;
 					}
 				}
-				else if ((bool) GUI.Button(new Rect(SCREEN_WIDTH / 10 * 9 - 5, (float) 5, SCREEN_WIDTH / 10, SCREEN_WIDTH / 10), TexturePause))
+				else if (GUI.Button(new Rect(SCREEN_WIDTH / 10 * 9 - 5, (float) 5, SCREEN_WIDTH / 10, SCREEN_WIDTH / 10), TexturePause))
 				{
 					bPause = true;
 					Time.timeScale = (float) 0;
 				}
 			}
-			if (numPlayers != 1 && ((bool) (UnityEngine.Object) cursor && !(bool) bDragCursor && (double) Time.time > (double) lastTime + 1.0))
-				GUI.Label(new Rect((float) 0, SCREEN_HEIGHT / 10 * 1.5f, SCREEN_WIDTH, SCREEN_HEIGHT / 10), textureTurnText[(uint) (turnIndex % numPlayers)]);
+			if (numPlayers != 1 && (cursor && !bDragCursor && Time.time > lastTime + 1.0))
+				GUI.Label(new Rect((float) 0, SCREEN_HEIGHT / 10 * 1.5f, SCREEN_WIDTH, SCREEN_HEIGHT / 10), textureTurnText[turnIndex % numPlayers]);
 		}
-		if (!(bool) bValviliaSTB && (GUI.Button(new Rect((float) 5, SCREEN_HEIGHT - 80 - 5, (float) 80, (float) 80), TextureCamera) && !(bool) bTweetWindow))
+		if (!bValviliaSTB && (GUI.Button(new Rect((float) 5, SCREEN_HEIGHT - 80 - 5, (float) 80, (float) 80), TextureCamera) && !bTweetWindow))
 		{
 			bTweetWindow = true;
 			StartCoroutine(TakeScreenShot());
 			StartCoroutine(Shutter());
 		}
-		if ((bool) bPause)
+		if (bPause)
 		{
-			if ((bool) bLandscape)
-				ModalWindowX.ModalWindow(calcCenterRect(SCREEN_WIDTH / 3, (float) (340 + (!(bool) bStageGame ? 0 : 110))), string.Empty, PauseWindow);
+			if (bLandscape)
+				ModalWindowX.ModalWindow(calcCenterRect(SCREEN_WIDTH / 3, 340 + (!bStageGame ? 0 : 110)), string.Empty, PauseWindow);
 			else
-				ModalWindowX.ModalWindow(calcCenterRect(SCREEN_WIDTH / 2, (float) (340 + (!(bool) bStageGame ? 0 : 110))), string.Empty, PauseWindow);
+				ModalWindowX.ModalWindow(calcCenterRect(SCREEN_WIDTH / 2, 340 + (!bStageGame ? 0 : 110)), string.Empty, PauseWindow);
 		}
-		if ((bool) bStageSelectWindow)
+		if (bStageSelectWindow)
 		{
 			Time.timeScale = (float) 0;
-			if ((bool) bLandscape)
+			if (bLandscape)
 				ModalWindowX.ModalWindowGUI(calcCenterRect(SCREEN_HEIGHT / 4f * 3f, SCREEN_HEIGHT / 4f * 3f), string.Empty, StageSelectWindow);
 			else
 				ModalWindowX.ModalWindowGUI(calcCenterRect(SCREEN_WIDTH / 4f * 3f, SCREEN_HEIGHT / 4f * 3f), string.Empty, StageSelectWindow);
 		}
-		if ((bool) bQueryExitDialog)
+		if (bQueryExitDialog)
 		{
-			if ((bool) bLandscape)
+			if (bLandscape)
 				ModalWindowX.ModalWindow(calcCenterRect(SCREEN_WIDTH / 3 * 2, (float) 300), string.Empty, OnQueryExitDialog);
 			else
 				ModalWindowX.ModalWindow(calcCenterRect(SCREEN_WIDTH / 3 * 2, (float) 300), string.Empty, OnQueryExitDialog);
@@ -1437,22 +1437,22 @@ public class MainScript : MonoBehaviour
 	public virtual void DebugWindow(int windowID)
 	{
 		MainScript mainScript = this;
-		GUILayout.Label(RuntimeServices.op_Addition("bStageGame: ", (object) bStageGame), GUI.skin.GetStyle("DebugLabel"));
-		GUILayout.Label(RuntimeServices.op_Addition("currentStage: ", (object) currentStage), GUI.skin.GetStyle("DebugLabel"));
-		GUILayout.Label(RuntimeServices.op_Addition("deltatime: ", (object) Time.deltaTime), GUI.skin.GetStyle("DebugLabel"));
-		GUILayout.Label(RuntimeServices.op_Addition("turnIndex: ", (object) turnIndex), GUI.skin.GetStyle("DebugLabel"));
-		GUILayout.Label(RuntimeServices.op_Addition("numSucceed: ", (object) numSucceed), GUI.skin.GetStyle("DebugLabel"));
-		GUILayout.Label(RuntimeServices.op_Addition("maxSucceed: ", (object) maxSucceed), GUI.skin.GetStyle("DebugLabel"));
-		GUILayout.Label(RuntimeServices.op_Addition("totalPlayCount: ", (object) totalPlayCount), GUI.skin.GetStyle("DebugLabel"));
+		GUILayout.Label(RuntimeServices.op_Addition("bStageGame: ", bStageGame), GUI.skin.GetStyle("DebugLabel"));
+		GUILayout.Label(RuntimeServices.op_Addition("currentStage: ", currentStage), GUI.skin.GetStyle("DebugLabel"));
+		GUILayout.Label(RuntimeServices.op_Addition("deltatime: ", Time.deltaTime), GUI.skin.GetStyle("DebugLabel"));
+		GUILayout.Label(RuntimeServices.op_Addition("turnIndex: ", turnIndex), GUI.skin.GetStyle("DebugLabel"));
+		GUILayout.Label(RuntimeServices.op_Addition("numSucceed: ", numSucceed), GUI.skin.GetStyle("DebugLabel"));
+		GUILayout.Label(RuntimeServices.op_Addition("maxSucceed: ", maxSucceed), GUI.skin.GetStyle("DebugLabel"));
+		GUILayout.Label(RuntimeServices.op_Addition("totalPlayCount: ", totalPlayCount), GUI.skin.GetStyle("DebugLabel"));
 		GUILayout.Label(RuntimeServices.op_Addition("fps: ", fpsText), GUI.skin.GetStyle("DebugLabel"));
-		GUILayout.Label(RuntimeServices.op_Addition("stageStartTime: ", (double) stageStartTime == 0.0 ? "--" : mainScript.FormatSeconds(Time.time - stageStartTime, false)), GUI.skin.GetStyle("DebugLabel"));
+		GUILayout.Label(RuntimeServices.op_Addition("stageStartTime: ", stageStartTime == 0.0 ? "--" : mainScript.FormatSeconds(Time.time - stageStartTime, false)), GUI.skin.GetStyle("DebugLabel"));
 	}
 
 	public virtual void PauseWindow(int windowID)
 	{
 		string controlName1 = "PA1";
 		string styleName1 = controlName1 == focusedControl ? "FocusedNormalButton" : "NormalButton";
-		if (GUILayout.Button(!(bool) bJapanese ? "New Game" : "\u30ea\u30b9\u30bf\u30fc\u30c8", GUI.skin.GetStyle(styleName1), GUILayout.MinHeight((float) 80)))
+		if (GUILayout.Button(!bJapanese ? "New Game" : "\u30ea\u30b9\u30bf\u30fc\u30c8", GUI.skin.GetStyle(styleName1), GUILayout.MinHeight((float) 80)))
 		{
 			ResetStatus();
 			bPause = false;
@@ -1460,11 +1460,11 @@ public class MainScript : MonoBehaviour
 		else
 		{
 			GUILayout.Space((float) 30);
-			if ((bool) bStageGame)
+			if (bStageGame)
 			{
 				string controlName2 = "PA2";
 				string styleName2 = controlName2 == focusedControl ? "FocusedNormalButton" : "NormalButton";
-				if (GUILayout.Button(!(bool) bJapanese ? "Select Stage" : "\u30b9\u30c6\u30fc\u30b8\u9078\u629e", GUI.skin.GetStyle(styleName2), GUILayout.MinHeight((float) 80)))
+				if (GUILayout.Button(!bJapanese ? "Select Stage" : "\u30b9\u30c6\u30fc\u30b8\u9078\u629e", GUI.skin.GetStyle(styleName2), GUILayout.MinHeight((float) 80)))
 				{
 					Time.timeScale = (float) 1;
 					bPause = false;
@@ -1473,14 +1473,14 @@ public class MainScript : MonoBehaviour
 					int num = currentStage % 10;
 					if (num == 9)
 						num = 10;
-					focusedControl = string.Format("ST{0:00}", (object) num);
+					focusedControl = string.Format("ST{0:00}", num);
 					return;
 				}
 				GUILayout.Space((float) 30);
 			}
 			string controlName3 = "PA3";
 			string styleName3 = controlName3 == focusedControl ? "FocusedNormalButton" : "NormalButton";
-			if (GUILayout.Button(!(bool) bJapanese ? "Top Menu" : "\u30c8\u30c3\u30d7\u30e1\u30cb\u30e5\u30fc\u306b\u623b\u308b", GUI.skin.GetStyle(styleName3), GUILayout.MinHeight((float) 80)))
+			if (GUILayout.Button(!bJapanese ? "Top Menu" : "\u30c8\u30c3\u30d7\u30e1\u30cb\u30e5\u30fc\u306b\u623b\u308b", GUI.skin.GetStyle(styleName3), GUILayout.MinHeight((float) 80)))
 			{
 				Time.timeScale = (float) 1;
 				bPause = false;
@@ -1494,7 +1494,7 @@ public class MainScript : MonoBehaviour
 				GUILayout.Space((float) 30);
 				string controlName4 = "PA4";
 				string styleName4 = controlName4 == focusedControl ? "FocusedNormalButton" : "NormalButton";
-				if (GUILayout.Button(!(bool) bJapanese ? "Resume" : "\u30b2\u30fc\u30e0\u3092\u7d9a\u3051\u308b", GUI.skin.GetStyle(styleName4), GUILayout.MinHeight((float) 80)))
+				if (GUILayout.Button(!bJapanese ? "Resume" : "\u30b2\u30fc\u30e0\u3092\u7d9a\u3051\u308b", GUI.skin.GetStyle(styleName4), GUILayout.MinHeight((float) 80)))
 				{
 					Time.timeScale = (float) 1;
 					bPause = false;
@@ -1537,21 +1537,21 @@ public class MainScript : MonoBehaviour
 		int num2 = 4;
 		float num3 = SCREEN_WIDTH / 4f * 3f;
 		float num4 = SCREEN_HEIGHT / 4f * 3f;
-		if ((bool) bLandscape)
+		if (bLandscape)
 			num3 = SCREEN_HEIGHT / 4f * 3f;
 		float num5 = num3 / (float) num1;
 		float num6 = num4 / (float) num2;
 		int num7 = 5;
 		float width = num5 - num7 * 2;
 		float height = num6 - num7 * 2;
-		if ((bool) bStageTest)
+		if (bStageTest)
 		{
 			maxClearedStage = maxStage;
 		}
 		else
 		{
 			maxClearedStage = 0;
-			for (; maxClearedStage < maxStage && clearTimeOfStages[(uint) maxClearedStage] != 0; ++maxClearedStage)
+			for (; maxClearedStage < maxStage && clearTimeOfStages[maxClearedStage] != 0; ++maxClearedStage)
 			{
 			}
 		}
@@ -1562,7 +1562,7 @@ public class MainScript : MonoBehaviour
 			{
 				int num9 = index1 * num1 + index2;
 				Rect rect = new Rect((float) index2 * num5 + num7, (float) index1 * num6 + num7, width, height);
-				string controlName = string.Format("ST{0:00}", (object) num9);
+				string controlName = string.Format("ST{0:00}", num9);
 				string styleName = controlName == focusedControl ? "stageButtonFocused" : "stageButton";
 				if (num9 == 9)
 				{
@@ -1595,29 +1595,29 @@ public class MainScript : MonoBehaviour
 					int index3 = currentPage * 10 + num9;
 					if (index3 < maxStage)
 					{
-						if ((bool) bStageTest || index3 <= maxClearedStage)
+						if (bStageTest || index3 <= maxClearedStage)
 						{
 							stageSelectMatrix[num8] = true;
-							if (GUI.Button(rect, RuntimeServices.op_Addition(string.Empty, (object) (index3 + 1)), GUI.skin.GetStyle(styleName)))
+							if (GUI.Button(rect, RuntimeServices.op_Addition(string.Empty, index3 + 1), GUI.skin.GetStyle(styleName)))
 							{
 								currentStage = index3;
 								ResetStatus();
 							}
 							int num10 = 0;
-							if ((double) clearTimeOfStages[(uint) index3] != 0.0)
+							if (clearTimeOfStages[index3] != 0.0)
 							{
 								++num10;
-								if ((double) clearTimeOfStages[(uint) index3] <= (double) targetTimeOfStages[(uint) index3])
+								if (clearTimeOfStages[index3] <= targetTimeOfStages[index3])
 									++num10;
-								if (scoreOfStages[(uint) index3] >= targetScoreOfStages[(uint) index3])
+								if (scoreOfStages[index3] >= targetScoreOfStages[index3])
 									++num10;
 							}
-							GUI.Label(new Rect(rect.xMin, (float) ((double) rect.yMin + (double) height / 2.0), width, height / 2), textureStars[(uint) num10]);
+							GUI.Label(new Rect(rect.xMin, (float) ((double) rect.yMin + (double) height / 2.0), width, height / 2), textureStars[num10]);
 						}
 						else
 						{
 							stageSelectMatrix[num8] = false;
-							GUI.Button(rect, RuntimeServices.op_Addition(string.Empty, (object) (index3 + 1)), GUI.skin.GetStyle("stageButtonDisabled"));
+							GUI.Button(rect, RuntimeServices.op_Addition(string.Empty, index3 + 1), GUI.skin.GetStyle("stageButtonDisabled"));
 						}
 					}
 					else
@@ -1631,7 +1631,7 @@ public class MainScript : MonoBehaviour
 	private string FormatSeconds(float elapsed, bool bHundredths)
 	{
 		string str;
-		if ((double) elapsed == 0.0)
+		if (elapsed == 0.0)
 		{
 			str = !bHundredths ? "--:--" : "--:--.--";
 		}
@@ -1641,7 +1641,7 @@ public class MainScript : MonoBehaviour
 			int num2 = num1 / 6000;
 			int num3 = num1 % 6000 / 100;
 			int num4 = num1 % 100;
-			str = !bHundredths ? string.Format("{0:00}:{1:00}", (object) num2, (object) num3) : string.Format("{0:00}:{1:00}.{2:00}", (object) num2, (object) num3, (object) num4);
+			str = !bHundredths ? string.Format("{0:00}:{1:00}", num2, num3) : string.Format("{0:00}:{1:00}.{2:00}", num2, num3, num4);
 		}
 		return str;
 	}
@@ -1653,7 +1653,7 @@ public class MainScript : MonoBehaviour
 
 	public static void KeyActionUp(string strIndex)
 	{
-		if (!(bool) bEnableWindow)
+		if (!bEnableWindow)
 			return;
 		int num1 = UnityBuiltins.parseInt(strIndex);
 		int result;
@@ -1693,7 +1693,7 @@ public class MainScript : MonoBehaviour
 					result = 1;
 				if (result > 2)
 					result = 2;
-				focusedControl = RuntimeServices.op_Addition("EX", (object) result);
+				focusedControl = RuntimeServices.op_Addition("EX", result);
 			}
 		}
 		else if (focusedControl.Substring(0, 2) == "ST")
@@ -1766,7 +1766,7 @@ public class MainScript : MonoBehaviour
 					if (index1 > 11)
 						result = 9;
 				}
-				focusedControl = string.Format("ST{0:00}", (object) result);
+				focusedControl = string.Format("ST{0:00}", result);
 			}
 		}
 		else if (focusedControl.Substring(0, 2) == "GO")
@@ -1800,7 +1800,7 @@ public class MainScript : MonoBehaviour
 					result = 1;
 				if (result > 2)
 					result = 2;
-				focusedControl = RuntimeServices.op_Addition("GO", (object) result);
+				focusedControl = RuntimeServices.op_Addition("GO", result);
 			}
 		}
 		else if (focusedControl.Substring(0, 2) == "PA")
@@ -1818,7 +1818,7 @@ public class MainScript : MonoBehaviour
 					result = currentStage % 10;
 					if (result == 9)
 						result = 10;
-					focusedControl = string.Format("ST{0:00}", (object) result);
+					focusedControl = string.Format("ST{0:00}", result);
 				} else 	if (result == 3) {
 					isLoading = true;
 					SceneManager.LoadScene("StartMenu");
@@ -1845,7 +1845,7 @@ public class MainScript : MonoBehaviour
 					result = 1;
 				if (result > 4)
 					result = 4;
-				focusedControl = RuntimeServices.op_Addition("PA", (object) result);
+				focusedControl = RuntimeServices.op_Addition("PA", result);
 			}
 		}
 		else
@@ -1859,7 +1859,7 @@ public class MainScript : MonoBehaviour
 
 	public static void KeyActionDown(string strIndex)
 	{
-		if (!(bool) bEnableWindow)
+		if (!bEnableWindow)
 			return;
 		int num = UnityBuiltins.parseInt(strIndex);
 		if (num == 9)
@@ -1872,7 +1872,7 @@ public class MainScript : MonoBehaviour
 			return;
 		if ((focusedControl.Substring(0, 2) == "EX"))
 			return;
-		if (!(bool) bKeyPressing)
+		if (!bKeyPressing)
 		{
 			switch (num)
 			{
