@@ -435,9 +435,7 @@ public class MainScript : MonoBehaviour
 		tex.Apply();
 		byte[] bytes = tex.EncodeToPNG();
 		Destroy(tex);
-		string str1 = Application.persistentDataPath;
-		string str2 = RuntimeServices.op_Addition(str1, "/Screenshot.png");
-		ssFilePath = str2;
+		ssFilePath = RuntimeServices.op_Addition(Application.persistentDataPath, "/Screenshot.png");
 		File.WriteAllBytes(ssFilePath, bytes);
 	}
 
@@ -506,24 +504,20 @@ public class MainScript : MonoBehaviour
 	public virtual GameObject InstantiatePiece(int kind, Vector3 position)
 	{
 		GameObject piece = null;
-		GameObject gameObject;
 		if (kind == -1)
 		{
 			piece = Instantiate(prefabPieces[2], position, Quaternion.identity);
-			gameObject = piece;
 		}
 		else if (kind == -2)
 		{
 			piece = Instantiate(prefabPieces[3], position, Quaternion.identity);
-			gameObject = piece;
 		}
 		else
 		{
 			kind = 0;
 			piece = Instantiate(prefabPieces[0], position, Quaternion.identity);
-			gameObject = piece;
 		}
-		return gameObject;
+		return piece;
 	}
 
 	public virtual void CreatePiece()
@@ -657,14 +651,13 @@ public class MainScript : MonoBehaviour
 			if (components != null)
 			{
 				int index2 = 0;
-				Component[] signs = components;
-				int num = signs.Length;
+				int num = components.Length;
 				for (; index2 < num; ++index2)
 				{
-					if ("Body" == ((SkinnedMeshRenderer) signs[index2]).gameObject.name)
+					if ("Body" == ((SkinnedMeshRenderer) components[index2]).gameObject.name)
 					{
 						int index3 = turnIndex % numPlayers;
-						((SkinnedMeshRenderer) signs[index2]).materials[0].mainTextureOffset = hedMaterialOffsets[index3];
+						((SkinnedMeshRenderer) components[index2]).materials[0].mainTextureOffset = hedMaterialOffsets[index3];
 					}
 				}
 				break;
@@ -749,7 +742,6 @@ public class MainScript : MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		object obj = null;
 		Vector3 pos1 = new Vector3();
 		Vector3 pos2 = new Vector3();
 		Rigidbody rb = null;
@@ -774,8 +766,8 @@ public class MainScript : MonoBehaviour
 		{
 			if (!bDragCursor)
 			{
-				obj = Quaternion.LookRotation(new Vector3(0, cameraBounds.center.y, cameraBounds.center.z) - cam1.transform.position);
-				cam1.transform.rotation = Quaternion.Slerp(cam1.transform.rotation, (Quaternion) obj, Time.deltaTime * panSpeed);
+				Quaternion lookRotation = Quaternion.LookRotation(new Vector3(0, cameraBounds.center.y, cameraBounds.center.z) - cam1.transform.position);
+				cam1.transform.rotation = Quaternion.Slerp(cam1.transform.rotation, lookRotation, Time.deltaTime * panSpeed);
 				pos1 = cam1.WorldToScreenPoint(cameraBounds.min);
 				pos2 = cam1.WorldToScreenPoint(cameraBounds.max);
 				if (pos2.x < 0 || (pos1.x < 0 || pos2.x > Screen.currentResolution.width || pos1.x > Screen.currentResolution.width || pos2.y < 0 || pos1.y < 0 || pos2.y > Screen.currentResolution.height || pos1.y > Screen.currentResolution.height))
@@ -888,26 +880,24 @@ public class MainScript : MonoBehaviour
 									{
 										if (keyTimer == 0.0)
 										{
-											int num1 = nDirectionKeyEvent;
-											if (num1 == 8)
+											if (nDirectionKeyEvent == 8)
 												vector2 = vector2 + Vector3.up * movePitch;
-											else if (num1 == 4)
+											else if (nDirectionKeyEvent == 4)
 												vector2 = vector2 + Vector3.right * movePitch;
-											else if (num1 == 6)
+											else if (nDirectionKeyEvent == 6)
 												vector2 = vector2 - Vector3.right * movePitch;
-											else if (num1 == 2)
+											else if (nDirectionKeyEvent == 2)
 												vector2 = vector2 - Vector3.up * movePitch;
 										}
 										else if (keyTimer > repeatStartTime)
 										{
-											int num2 = nDirectionKeyEvent;
-											if (num2 == 8)
+											if (nDirectionKeyEvent == 8)
 												vector2 = vector2 + Vector3.up * Time.deltaTime * moveUnitBySecond;
-											else if (num2 == 4)
+											else if (nDirectionKeyEvent == 4)
 												vector2 = vector2 + Vector3.right * Time.deltaTime * moveUnitBySecond;
-											else if (num2 == 6)
+											else if (nDirectionKeyEvent == 6)
 												vector2 = vector2 - Vector3.right * Time.deltaTime * moveUnitBySecond;
-											else if (num2 == 2)
+											else if (nDirectionKeyEvent == 2)
 												vector2 = vector2 - Vector3.up * Time.deltaTime * moveUnitBySecond;
 										}
 										keyTimer += Time.deltaTime;
@@ -1127,16 +1117,13 @@ public class MainScript : MonoBehaviour
 			tweetStr = tweetTitle = "\u30ad\u30ce\u30b3\u30d0\u30e9\u30f3\u30b9 ";
 			if (bStageGame)
 			{
-				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u30b9\u30c6\u30fc\u30b8", currentStage + 1), " \u30b9\u30b3\u30a2:"), score));
-				tweetStr = str4;
+				tweetStr = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u30b9\u30c6\u30fc\u30b8", currentStage + 1), " \u30b9\u30b3\u30a2:"), score));
 			}
 			else
 			{
-				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u30cf\u30a4\u30b9\u30b3\u30a2:", highScore), "  \u6700\u591a\u30ad\u30ce\u30b3\u6570:"), maxSucceed));
-				tweetStr = str4;
+				tweetStr = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u30cf\u30a4\u30b9\u30b3\u30a2:", highScore), "  \u6700\u591a\u30ad\u30ce\u30b3\u6570:"), maxSucceed));
 			}
-			string str5 = RuntimeServices.op_Addition(tweetStr, " #kinobala ");
-			tweetStr = str5;
+			tweetStr = RuntimeServices.op_Addition(tweetStr, " #kinobala ");
 			if (Application.platform == RuntimePlatform.IPhonePlayer)
 				tweetUrl = "http://bit.ly/Kinoko";
 			else
@@ -1147,16 +1134,13 @@ public class MainScript : MonoBehaviour
 			tweetStr = tweetTitle = "Sky Mushroom ";
 			if (bStageGame)
 			{
-				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Stage", currentStage + 1), " Score:"), score));
-				tweetStr = str4;
+				tweetStr = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Stage", currentStage + 1), " Score:"), score));
 			}
 			else
 			{
-				string str4 = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Hi-SCORE:", highScore), " Max pieces:"), maxSucceed));
-				tweetStr = str4;
+				tweetStr = RuntimeServices.op_Addition(tweetStr, RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Hi-SCORE:", highScore), " Max pieces:"), maxSucceed));
 			}
-			string str5 = RuntimeServices.op_Addition(tweetStr, " #skymush ");
-			tweetStr = str5;
+			tweetStr = RuntimeServices.op_Addition(tweetStr, " #skymush ");
 			if (Application.platform == RuntimePlatform.IPhonePlayer)
 				tweetUrl = "http://bit.ly/SkyMush";
 			else
@@ -1436,7 +1420,6 @@ public class MainScript : MonoBehaviour
 
 	public virtual void DebugWindow(int windowID)
 	{
-		MainScript mainScript = this;
 		GUILayout.Label(RuntimeServices.op_Addition("bStageGame: ", bStageGame), GUI.skin.GetStyle("DebugLabel"));
 		GUILayout.Label(RuntimeServices.op_Addition("currentStage: ", currentStage), GUI.skin.GetStyle("DebugLabel"));
 		GUILayout.Label(RuntimeServices.op_Addition("deltatime: ", Time.deltaTime), GUI.skin.GetStyle("DebugLabel"));
@@ -1445,7 +1428,7 @@ public class MainScript : MonoBehaviour
 		GUILayout.Label(RuntimeServices.op_Addition("maxSucceed: ", maxSucceed), GUI.skin.GetStyle("DebugLabel"));
 		GUILayout.Label(RuntimeServices.op_Addition("totalPlayCount: ", totalPlayCount), GUI.skin.GetStyle("DebugLabel"));
 		GUILayout.Label(RuntimeServices.op_Addition("fps: ", fpsText), GUI.skin.GetStyle("DebugLabel"));
-		GUILayout.Label(RuntimeServices.op_Addition("stageStartTime: ", stageStartTime == 0.0 ? "--" : mainScript.FormatSeconds(Time.time - stageStartTime, false)), GUI.skin.GetStyle("DebugLabel"));
+		GUILayout.Label(RuntimeServices.op_Addition("stageStartTime: ", stageStartTime == 0.0 ? "--" : FormatSeconds(Time.time - stageStartTime, false)), GUI.skin.GetStyle("DebugLabel"));
 	}
 
 	public virtual void PauseWindow(int windowID)
