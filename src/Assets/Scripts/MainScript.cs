@@ -875,42 +875,42 @@ public class MainScript : MonoBehaviour
 								}
 								else
 								{
-									Vector3 vector2 = cursor.transform.position;
+									Vector3 newPosition = cursor.transform.position;
 									if (bKeyPressing)
 									{
 										if (keyTimer == 0.0)
 										{
 											if (nDirectionKeyEvent == 8)
-												vector2 = vector2 + Vector3.up * movePitch;
+												newPosition = newPosition + Vector3.up * movePitch;
 											else if (nDirectionKeyEvent == 4)
-												vector2 = vector2 + Vector3.right * movePitch;
+												newPosition = newPosition + Vector3.right * movePitch;
 											else if (nDirectionKeyEvent == 6)
-												vector2 = vector2 - Vector3.right * movePitch;
+												newPosition = newPosition - Vector3.right * movePitch;
 											else if (nDirectionKeyEvent == 2)
-												vector2 = vector2 - Vector3.up * movePitch;
+												newPosition = newPosition - Vector3.up * movePitch;
 										}
 										else if (keyTimer > repeatStartTime)
 										{
 											if (nDirectionKeyEvent == 8)
-												vector2 = vector2 + Vector3.up * Time.deltaTime * moveUnitBySecond;
+												newPosition = newPosition + Vector3.up * Time.deltaTime * moveUnitBySecond;
 											else if (nDirectionKeyEvent == 4)
-												vector2 = vector2 + Vector3.right * Time.deltaTime * moveUnitBySecond;
+												newPosition = newPosition + Vector3.right * Time.deltaTime * moveUnitBySecond;
 											else if (nDirectionKeyEvent == 6)
-												vector2 = vector2 - Vector3.right * Time.deltaTime * moveUnitBySecond;
+												newPosition = newPosition - Vector3.right * Time.deltaTime * moveUnitBySecond;
 											else if (nDirectionKeyEvent == 2)
-												vector2 = vector2 - Vector3.up * Time.deltaTime * moveUnitBySecond;
+												newPosition = newPosition - Vector3.up * Time.deltaTime * moveUnitBySecond;
 										}
 										keyTimer += Time.deltaTime;
 									}
-									if (cameraBounds.Contains(vector2))
-										cursor.transform.position = vector2;
+									if (cameraBounds.Contains(newPosition))
+										cursor.transform.position = newPosition;
 								}
 							}
 							else
 							{
-								Vector3 vector3 = ray.GetPoint(distance);
+								Vector3 point = ray.GetPoint(distance);
 								if (Input.GetMouseButton(0))
-									cursor.transform.position = vector3 + cursorOffset;
+									cursor.transform.position = point + cursorOffset;
 								if (Input.GetMouseButtonUp(0))
 								{
 									(cursor.GetComponent(typeof (KinokoStatus)) as KinokoStatus).AnimationIdle();
@@ -999,10 +999,10 @@ public class MainScript : MonoBehaviour
 							if (numPlayers == 1)
 							{
 								updatePoint = (double) Mathf.Floor(currentMass * 100 * (Vector3.Distance(new Vector3((float) 0, (float) 0, (float) 0), currentObject.transform.position) + 1)) * 10 + numSucceed * 100;
-								GameObject gameObject = Instantiate(prefabPointText, currentObject.transform.position, Quaternion.identity);
-								gameObject.transform.Rotate((float) 0, (float) 180, (float) 0);
-								gameObject.transform.position = gameObject.transform.position + new Vector3((float) 0, -0.5f, (float) 0);
-								Component[] comps = gameObject.GetComponentsInChildren(typeof (TextMesh));
+								GameObject pointText = Instantiate(prefabPointText, currentObject.transform.position, Quaternion.identity);
+								pointText.transform.Rotate((float) 0, (float) 180, (float) 0);
+								pointText.transform.position = pointText.transform.position + new Vector3((float) 0, -0.5f, (float) 0);
+								Component[] comps = pointText.GetComponentsInChildren(typeof (TextMesh));
 								if (comps != null)
 								{
 									int index1 = 0;
@@ -1013,7 +1013,7 @@ public class MainScript : MonoBehaviour
 										((TextMesh) comps2[index1]).text = RuntimeServices.op_Addition(string.Empty, updatePoint);
 									}
 								}
-								Destroy(gameObject, scoreUpdateDelay);
+								Destroy(pointText, scoreUpdateDelay);
 								StartCoroutine(updateScore());
 							}
 							if (maxSucceed < numSucceed)
@@ -1516,17 +1516,17 @@ public class MainScript : MonoBehaviour
 
 	public virtual void StageSelectWindow(int windowID)
 	{
-		int num1 = 3;
-		int num2 = 4;
-		float num3 = SCREEN_WIDTH / 4f * 3f;
-		float num4 = SCREEN_HEIGHT / 4f * 3f;
+		int columns = 3;
+		int rows = 4;
+		float windowWidth = SCREEN_WIDTH / 4f * 3f;
+		float windowHeight = SCREEN_HEIGHT / 4f * 3f;
 		if (bLandscape)
-			num3 = SCREEN_HEIGHT / 4f * 3f;
-		float num5 = num3 / (float) num1;
-		float num6 = num4 / (float) num2;
-		int num7 = 5;
-		float width = num5 - num7 * 2;
-		float height = num6 - num7 * 2;
+			windowWidth = SCREEN_HEIGHT / 4f * 3f;
+		float cellWidth = windowWidth / columns;
+		float cellHeight = windowHeight / rows;
+		int margin = 5;
+		float width = cellWidth - margin * 2;
+		float height = cellHeight - margin * 2;
 		if (bStageTest)
 		{
 			maxClearedStage = maxStage;
@@ -1538,18 +1538,18 @@ public class MainScript : MonoBehaviour
 			{
 			}
 		}
-		int num8 = 0;
-		for (int index1 = 0; index1 < 4; ++index1)
+		int cellIndex = 0;
+		for (int row = 0; row < rows; ++row)
 		{
-			for (int index2 = 0; index2 < num1; ++index2)
+			for (int column = 0; column < columns; ++column)
 			{
-				int num9 = index1 * num1 + index2;
-				Rect rect = new Rect((float) index2 * num5 + num7, (float) index1 * num6 + num7, width, height);
-				string controlName = string.Format("ST{0:00}", num9);
+				int slot = row * columns + column;
+				Rect rect = new Rect(column * cellWidth + margin, row * cellHeight + margin, width, height);
+				string controlName = string.Format("ST{0:00}", slot);
 				string styleName = controlName == focusedControl ? "stageButtonFocused" : "stageButton";
-				if (num9 == 9)
+				if (slot == 9)
 				{
-					stageSelectMatrix[num8] = currentPage > 0;
+					stageSelectMatrix[cellIndex] = currentPage > 0;
 					if (currentPage > 0 && GUI.Button(rect, "<<", GUI.skin.GetStyle(styleName)))
 					{
 						bStageSelectWindow = false;
@@ -1559,9 +1559,9 @@ public class MainScript : MonoBehaviour
 							focusedControl = "ST11";
 					}
 				}
-				else if (num9 == 11)
+				else if (slot == 11)
 				{
-					stageSelectMatrix[num8] = currentPage < maxPage;
+					stageSelectMatrix[cellIndex] = currentPage < maxPage;
 					if (currentPage < maxPage && GUI.Button(rect, ">>", GUI.skin.GetStyle(styleName)))
 					{
 						bStageSelectWindow = false;
@@ -1573,40 +1573,40 @@ public class MainScript : MonoBehaviour
 				}
 				else
 				{
-					if (num9 == 10)
-						num9 = 9;
-					int index3 = currentPage * 10 + num9;
-					if (index3 < maxStage)
+					if (slot == 10)
+						slot = 9;
+					int stage = currentPage * 10 + slot;
+					if (stage < maxStage)
 					{
-						if (bStageTest || index3 <= maxClearedStage)
+						if (bStageTest || stage <= maxClearedStage)
 						{
-							stageSelectMatrix[num8] = true;
-							if (GUI.Button(rect, RuntimeServices.op_Addition(string.Empty, index3 + 1), GUI.skin.GetStyle(styleName)))
+							stageSelectMatrix[cellIndex] = true;
+							if (GUI.Button(rect, RuntimeServices.op_Addition(string.Empty, stage + 1), GUI.skin.GetStyle(styleName)))
 							{
-								currentStage = index3;
+								currentStage = stage;
 								ResetStatus();
 							}
-							int num10 = 0;
-							if (clearTimeOfStages[index3] != 0.0)
+							int stars = 0;
+							if (clearTimeOfStages[stage] != 0.0)
 							{
-								++num10;
-								if (clearTimeOfStages[index3] <= targetTimeOfStages[index3])
-									++num10;
-								if (scoreOfStages[index3] >= targetScoreOfStages[index3])
-									++num10;
+								++stars;
+								if (clearTimeOfStages[stage] <= targetTimeOfStages[stage])
+									++stars;
+								if (scoreOfStages[stage] >= targetScoreOfStages[stage])
+									++stars;
 							}
-							GUI.Label(new Rect(rect.xMin, (float) ((double) rect.yMin + (double) height / 2.0), width, height / 2), textureStars[num10]);
+							GUI.Label(new Rect(rect.xMin, (float) ((double) rect.yMin + (double) height / 2.0), width, height / 2), textureStars[stars]);
 						}
 						else
 						{
-							stageSelectMatrix[num8] = false;
-							GUI.Button(rect, RuntimeServices.op_Addition(string.Empty, index3 + 1), GUI.skin.GetStyle("stageButtonDisabled"));
+							stageSelectMatrix[cellIndex] = false;
+							GUI.Button(rect, RuntimeServices.op_Addition(string.Empty, stage + 1), GUI.skin.GetStyle("stageButtonDisabled"));
 						}
 					}
 					else
-						stageSelectMatrix[num8] = false;
+						stageSelectMatrix[cellIndex] = false;
 				}
-				++num8;
+				++cellIndex;
 			}
 		}
 	}
@@ -1620,11 +1620,11 @@ public class MainScript : MonoBehaviour
 		}
 		else
 		{
-			int num1 = (int) (elapsed * 100f);
-			int num2 = num1 / 6000;
-			int num3 = num1 % 6000 / 100;
-			int num4 = num1 % 100;
-			str = !bHundredths ? string.Format("{0:00}:{1:00}", num2, num3) : string.Format("{0:00}:{1:00}.{2:00}", num2, num3, num4);
+			int allHundredths = (int) (elapsed * 100f);
+			int minutes = allHundredths / 6000;
+			int seconds = allHundredths % 6000 / 100;
+			int hundredths = allHundredths % 100;
+			str = !bHundredths ? string.Format("{0:00}:{1:00}", minutes, seconds) : string.Format("{0:00}:{1:00}.{2:00}", minutes, seconds, hundredths);
 		}
 		return str;
 	}
