@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): objects, game objects, components and scripts.
-// Plain and deterministic; only the members that the game and its gap classes call.
+// Plain and deterministic; only the members that the game calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
