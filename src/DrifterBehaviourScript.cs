@@ -8,13 +8,11 @@ public class DrifterBehaviourScript : MonoBehaviour {
 		direction = new Vector3 (Random.Range(-maxSpeed, maxSpeed), 0, Random.Range(-maxSpeed, maxSpeed));
 	}
 	public virtual void FixedUpdate () {
-		float x = transform.position.x + direction.x;
 		Vector3 temp = transform.position;
-		temp.x = x;
+		temp.x = transform.position.x + direction.x;
 		transform.position = temp;
-		float z = transform.position.z + direction.z;
 		temp = transform.position;
-		temp.z = z;
+		temp.z = transform.position.z + direction.z;
 		transform.position = temp;
 	}
     public virtual void Main(){}
